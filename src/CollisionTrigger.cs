@@ -1,0 +1,241 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Ball-side dispatcher for trigger and collision contacts, routing by the other collider's tag to
+/// sounds, level events, hints and death.
+/// </summary>
+public class CollisionTrigger : MonoBehaviour
+{
+    public AudioClip wallSound;
+    public AudioClip rimSound;
+    public AudioClip platformSound;
+    public AudioClip trampoulineSound;
+
+    public AudioSource audioSource;
+
+    #region Timer Counter
+    float doubleTapTimer;
+    int timerCurrentSessioncounter;
+    /// <summary>
+    /// Seconds the ball must stay in a DoubleTap zone before the hint shows; timerFirstTimeBound
+    /// replaces it on the player's first encounter.
+    /// </summary>
+    int timerBound = 6;
+    int timerFirstTimeBound = 1;
+    /// <summary>
+    /// The hint is shown only while the saved view count is below timesToHide and this session's
+    /// count is below timesCurrentSession.
+    /// </summary>
+    int timesToHide = 4;
+    int timesCurrentSession = 2;
+
+    float timeLastHitWall;
+    int currentTimerBound;
+    float currenTime;
+    #endregion
+
+    #region MonoBehaviourMethods
+    private void Awake()
+    {
+        timerCurrentSessioncounter = 0;
+    }
+    #endregion
+    #region Methods
+    private void OnTriggerEnter2D(Collider2D _other)
+    {
+        if (_other.tag == "Finish")
+        {
+            EventManager.Instance.SendOnFinishLevelEvent();
+        }
+        else if(_other.tag == "Button")
+        {
+            _other.GetComponent<LevelButton>().OnBallEnter();
+        }
+        else if(_other.tag == "WakeUp")
+        {
+            _other.GetComponent<AnimationWakeUp>().OnWakeUp();
+        }
+        else if(_other.tag == "WakeUpWithPause")
+        {
+            _other.GetComponent<AnimationWakeUp>().StartAnim();
+        }
+        else if (_other.tag == "DoubleTap")
+        {
+            // The first-time flag picks the shorter wait, so a new player gets the hint after 1
+            // second instead of 6.
+            if (GameManager.Instance.userData.FisrtTimeInDoubleTap)
+            {
+                currentTimerBound = timerFirstTimeBound;
+            }
+            else
+            {
+                currentTimerBound = timerBound;
+            }
+            // Entering a zone restarts the wait, so time spent in an earlier zone doesn't carry
+            // over.
+            doubleTapTimer = 0;
+        }
+        else if(SceneManager.GetActiveScene().buildIndex == 0 && _other.tag == "ThreePointLimit" && GameManager.Instance.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
+        {
+            EventManager.Instance.SendOnThreePointLimit(true);
+            currenTime = 0;
+        }
+        else if(SceneManager.GetActiveScene().buildIndex != 0 && _other.tag == "ThreePointLimit" && LevelLoaderManager.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
+        {
+            EventManager.Instance.SendOnThreePointLimit(true);
+            currenTime = 0;
+        }
+    }
+
+    private void OnCollisionEnter2D(Collision2D _other)
+    {
+        // Sounds and the events in this block are skipped when the user muted audio or no
+        // GameManager exists.
+        if(GameManager.Instance != null && !GameManager.Instance.audioManager.IsSoundStopedByUser)
+        {
+            if (_other.collider.tag == "Rim")
+            {
+                audioSource.clip = rimSound;
+                audioSource.Play();
+            }
+            else if (_other.collider.tag == "Wall")
+            {
+                audioSource.clip = platformSound;
+                audioSource.Play();
+
+                float currentTime = Time.realtimeSinceStartup;
+                // Debounces wall events: contacts within 0.05 s of the last counted hit send no
+                // second event, so one bounce counting several contacts is reported once.
+                if (timeLastHitWall == 0 || (currentTime - timeLastHitWall) > 0.05f)
+                {
+                    timeLastHitWall = currentTime;
+                    EventManager.Instance.SendOnPlayerHitWall();
+                }
+                Debug.Log("Collision with wall");
+            }
+            else if (_other.collider.tag == "Platform")
+            {
+
+
+                // Platform sound doesn't cut off a clip already playing, unlike the other tags.
+                if (!audioSource.isPlaying)
+                {
+                    audioSource.clip = platformSound;
+                    audioSource.Play();
+                }
+                Debug.Log("Collision with Platform");
+            }
+            else if (_other.collider.tag == "Tramp")
+            {
+                audioSource.clip = trampoulineSound;
+                audioSource.Play();
+
+            }
+            else if (_other.collider.tag == "Chain")
+            {
+                EventManager.Instance.SendOnChainHit();
+            }
+        }
+
+        // Runs even when sound is muted; the isPlayerDead check keeps a second obstacle contact
+        // from sending death twice.
+        if(_other.collider.tag == "obstacle")
+        {
+            if (!PlayerManager.isPlayerDead)
+            {
+                EventManager.Instance.SendPlayerDeathEvent();
+                if(GameManager.Instance != null)
+                {
+                    // deathLayer is read right after this assignment, so a missing GameManager or
+                    // an obstacle without a LayerPrefab parent fails at the next line.
+                    GameManager.Instance.deathLayer = _other.collider.gameObject.GetComponentInParent<LayerPrefab>();
+                }
+                
+                EventManager.Instance.SendPlayerDeathEventA( GameManager.Instance.deathLayer.name );
+            }
+            
+        }
+
+        // Outside scene 0 a wall hit is handled a second time with a 0.5 s window; both blocks
+        // share timeLastHitWall, so whichever runs first stamps the time.
+        if(SceneManager.GetActiveScene().buildIndex != 0)
+        {
+            if(_other.collider.tag == "Wall")
+            {
+                audioSource.clip = platformSound;
+                audioSource.Play();
+
+                float currentTime = Time.realtimeSinceStartup;
+                if (timeLastHitWall == 0 || (currentTime - timeLastHitWall) > 0.5f)
+                {
+                    timeLastHitWall = currentTime;
+                    EventManager.Instance.SendOnPlayerHitWall();
+                }
+                Debug.Log("Collision with wall");
+            }
+        }
+    }
+    private void OnTriggerStay2D(Collider2D _other)
+    {
+        if (_other.tag == "DoubleTap")
+        {
+            if (GameManager.Instance.userData.DoubleTapTimesViewed < timesToHide && timerCurrentSessioncounter < timesCurrentSession)
+            {
+                // Accumulates frame time while the ball stays inside; the zone is destroyed once
+                // the hint shows, so it fires once per zone.
+                doubleTapTimer += Time.deltaTime;
+                if (doubleTapTimer >= currentTimerBound)
+                {
+                    if (GameManager.Instance.userData.FisrtTimeInDoubleTap)
+                    {
+                        GameManager.Instance.userData.FisrtTimeInDoubleTap = false;
+                    }
+                    timerCurrentSessioncounter++;
+                    UIManager.Instance.DisplayHint();
+                    Destroy(_other.gameObject);
+                }
+            }
+        }
+        if (_other.tag == "ThreePointLimit" && GameManager.Instance.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
+        {
+            // Adds the physics step per stay callback; this total is compared against
+            // GameManager.deathTime.
+            currenTime += Time.fixedDeltaTime;
+        }
+    }
+    private void OnTriggerExit2D(Collider2D _other)
+    {
+        if (_other.tag == "WakeUpWithPause")
+        {
+            _other.GetComponent<AnimationWakeUp>().StopAnim();
+        }
+        else if (SceneManager.GetActiveScene().buildIndex == 0 && _other.tag == "ThreePointLimit" && GameManager.Instance.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
+        {
+            EventManager.Instance.SendOnThreePointLimit(false);
+            currenTime = 0;
+        }
+        else if (SceneManager.GetActiveScene().buildIndex != 0 && _other.tag == "ThreePointLimit" && LevelLoaderManager.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
+        {
+            EventManager.Instance.SendOnThreePointLimit(false);
+            currenTime = 0;
+        }
+    }
+    private void OnApplicationPause(bool _status)
+    {
+        if (!_status)
+        {
+            // Returning from pause resets the per-session hint count, so hints can show again.
+            timerCurrentSessioncounter = 0;
+        }
+    }
+
+    private void CheckForDeath()
+    {
+        if (currenTime >= GameManager.Instance.deathTime)
+        {
+            EventManager.Instance.SendPlayerDeathEvent();
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no code; input is read inside each player class.
+/// </summary>
+public class DefaultPlayerInput : MonoBehaviour
+{
+}
