@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Level bundle of a levels page.
+/// </summary>
+public class LevelParameters : ScriptableObject {
+}

@@ -1,0 +1,59 @@
+// Stand-in for Unity's engine: inspector and component attributes (markers only).
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class HeaderAttribute : Attribute
+    {
+        public readonly string header;
+
+        public HeaderAttribute(string _header)
+        {
+            header = _header;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class RangeAttribute : Attribute
+    {
+        public readonly float min;
+        public readonly float max;
+
+        public RangeAttribute(float _min, float _max)
+        {
+            min = _min;
+            max = _max;
+        }
+    }
+
+    /// <summary>AddComponent adds the required components first, as Unity does.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0;
+        public Type m_Type1;
+        public Type m_Type2;
+
+        public RequireComponent(Type _requiredComponent)
+        {
+            m_Type0 = _requiredComponent;
+        }
+
+        public RequireComponent(Type _requiredComponent, Type _requiredComponent2)
+        {
+            m_Type0 = _requiredComponent;
+            m_Type1 = _requiredComponent2;
+        }
+    }
+}

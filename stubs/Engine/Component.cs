@@ -1,0 +1,131 @@
+// Stand-in for Unity's engine: Component and Behaviour (forwarding to the GameObject, enabled state).
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Part of a GameObject; the lookups and messages forward to it.
+    /// </summary>
+    public class Component : Object
+    {
+        internal GameObject go;
+
+        public GameObject gameObject
+        {
+            get { return go; }
+        }
+
+        public Transform transform
+        {
+            get { return go.transformRef; }
+        }
+
+        public override string name
+        {
+            get { return go != null ? go.name : base.name; }
+            set
+            {
+                if (go != null) go.name = value;
+                else base.name = value;
+            }
+        }
+
+        public string tag
+        {
+            get { return go.tag; }
+            set { go.tag = value; }
+        }
+
+        public bool CompareTag(string _tag)
+        {
+            return go.CompareTag(_tag);
+        }
+
+        #region Lookups
+        public T GetComponent<T>()
+        {
+            return go.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type _type)
+        {
+            return go.GetComponent(_type);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return go.GetComponents<T>();
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return go.GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool _includeInactive)
+        {
+            return go.GetComponentInChildren<T>(_includeInactive);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return go.GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool _includeInactive)
+        {
+            return go.GetComponentsInChildren<T>(_includeInactive);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return go.GetComponentInParent<T>();
+        }
+        #endregion
+
+        #region Messages
+        public void SendMessage(string _methodName)
+        {
+            go.SendMessage(_methodName, null, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string _methodName, object _value)
+        {
+            go.SendMessage(_methodName, _value, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string _methodName, object _value, SendMessageOptions _options)
+        {
+            go.SendMessage(_methodName, _value, _options);
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// A component that can be switched on and off.
+    /// </summary>
+    public class Behaviour : Component
+    {
+        internal bool enabledField = true;
+
+        public bool enabled
+        {
+            get { return enabledField; }
+            set
+            {
+                if (enabledField == value) return;
+                enabledField = value;
+                EnabledChanged();
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return enabledField && go.activeInHierarchy; }
+        }
+
+        internal virtual void EnabledChanged()
+        {
+        }
+    }
+}

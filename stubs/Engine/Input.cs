@@ -1,0 +1,95 @@
+// Stand-in for Unity's engine: Input (one finger, fed by Engine.Press / Engine.Release).
+namespace UnityEngine
+{
+    public enum TouchPhase
+    {
+        Began = 0,
+        Moved = 1,
+        Stationary = 2,
+        Ended = 3,
+        Canceled = 4
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    /// <summary>
+    /// Touch and mouse state of the current frame. A press shows one frame of Began, then
+    /// Stationary while held; a release shows one frame of Ended, then no touch.
+    /// </summary>
+    public static class Input
+    {
+        internal static bool pendingPress, pendingRelease;
+        static bool touching;
+        static TouchPhase phase;
+
+        public static bool multiTouchEnabled { get; set; } = true;
+
+        public static int touchCount
+        {
+            get { return touching ? 1 : 0; }
+        }
+
+        public static Touch GetTouch(int _index)
+        {
+            if (!touching || _index != 0) throw new System.ArgumentException("Index out of bounds.");
+            return new Touch { fingerId = 0, position = new Vector2(Screen.width / 2f, Screen.height / 2f), phase = phase };
+        }
+
+        public static Touch[] touches
+        {
+            get { return touching ? new[] { GetTouch(0) } : new Touch[0]; }
+        }
+
+        public static Vector3 mousePosition
+        {
+            get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); }
+        }
+
+        public static bool GetMouseButtonDown(int _button)
+        {
+            return _button == 0 && touching && phase == TouchPhase.Began;
+        }
+
+        public static bool GetMouseButton(int _button)
+        {
+            return _button == 0 && touching && phase != TouchPhase.Ended;
+        }
+
+        public static bool GetMouseButtonUp(int _button)
+        {
+            return _button == 0 && touching && phase == TouchPhase.Ended;
+        }
+
+        internal static void Reset()
+        {
+            pendingPress = pendingRelease = touching = false;
+            multiTouchEnabled = true;
+        }
+
+        internal static void BeginFrame()
+        {
+            if (touching && phase == TouchPhase.Ended) touching = false;
+            if (touching)
+            {
+                phase = pendingRelease ? TouchPhase.Ended : TouchPhase.Stationary;
+                pendingRelease = false;
+            }
+            else if (pendingPress)
+            {
+                touching = true;
+                phase = TouchPhase.Began;
+                pendingPress = false;
+            }
+            else
+            {
+                pendingRelease = false;
+            }
+        }
+    }
+}
