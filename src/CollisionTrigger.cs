@@ -35,6 +35,11 @@ public class CollisionTrigger : MonoBehaviour
     float currenTime;
     #endregion
 
+    /// <summary>
+    /// A dunk is perfect when the ball touched no rim since the last dunk.
+    /// </summary>
+    bool touchedRim;
+
     #region MonoBehaviourMethods
     private void Awake()
     {
@@ -47,6 +52,15 @@ public class CollisionTrigger : MonoBehaviour
         if (_other.tag == "Finish")
         {
             EventManager.Instance.SendOnFinishLevelEvent();
+        }
+        else if (_other.tag == "Star")
+        {
+            _other.GetComponent<StarScript>().CollectStar();
+            EventManager.Instance.SendPlayerCoinEvent(1);
+        }
+        else if (_other.tag == "Hoop")
+        {
+            Dunk();
         }
         else if(_other.tag == "Button")
         {
@@ -138,6 +152,11 @@ public class CollisionTrigger : MonoBehaviour
             }
         }
 
+        if (_other.collider.tag == "Rim")
+        {
+            touchedRim = true;
+        }
+
         // Runs even when sound is muted; the isPlayerDead check keeps a second obstacle contact
         // from sending death twice.
         if(_other.collider.tag == "obstacle")
@@ -202,6 +221,10 @@ public class CollisionTrigger : MonoBehaviour
             // Adds the physics step per stay callback; this total is compared against
             // GameManager.deathTime.
             currenTime += Time.fixedDeltaTime;
+            if (!PlayerManager.isPlayerDead)
+            {
+                CheckForDeath();
+            }
         }
     }
     private void OnTriggerExit2D(Collider2D _other)
@@ -228,6 +251,20 @@ public class CollisionTrigger : MonoBehaviour
             // Returning from pause resets the per-session hint count, so hints can show again.
             timerCurrentSessioncounter = 0;
         }
+    }
+
+    /// <summary>
+    /// Scores a dunk; in ThreePointLimit a jump from inside the zone scores nothing.
+    /// </summary>
+    private void Dunk()
+    {
+        if (GameManager.Instance.currentLevel.currentGameplay == PlayerType.ThreePointLimit && !((DefaultPlayer)GameManager.Instance.playerManager.currentPlayer).canScore)
+        {
+            return;
+        }
+        EventManager.Instance.SendPlayerPerfect(!touchedRim);
+        touchedRim = false;
+        EventManager.Instance.SendPlayerCoinEvent(GameManager.Instance.playerManager.coinMultiplier);
     }
 
     private void CheckForDeath()

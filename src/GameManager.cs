@@ -127,6 +127,7 @@ public class GameManager : MonoBehaviour {
                 UIManager.Instance.ChangePage(6);
 			}, null, null);
 		UIManager.Instance.ChangePage(15);
+        audioManager.InitAudioManager();
     }
 
     public void PlayMainEndless () {

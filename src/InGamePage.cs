@@ -138,6 +138,7 @@ public class InGamePage : AbstractMenuPage
 		if (GameManager.Instance.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
 		{
 			EventManager.Instance.onUnderpass += ActivateReversePass;
+			EventManager.Instance.onThreePointLimitCantJump += CantJump;
 		}
 		if (GameManager.Instance.currentLevel.currentGameplay == PlayerType.WallToWall)
 		{
@@ -194,6 +195,7 @@ public class InGamePage : AbstractMenuPage
 		if (GameManager.Instance.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
 		{
 			EventManager.Instance.onUnderpass -= ActivateReversePass;
+			EventManager.Instance.onThreePointLimitCantJump -= CantJump;
 		}
 		Debug.Log(GameManager.Instance.currentLevel.currentGameplay);
 		if (GameManager.Instance.currentLevel.currentGameplay == PlayerType.WallToWall)

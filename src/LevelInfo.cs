@@ -23,7 +23,7 @@ public class LevelInfo {
     #endregion
 
     public LevelInfo(World _world, PlayerType _currentGameplay, PlayerVisuals _visual, string _level,
-        bool _isendless, bool _isMode, bool _isExtreme, int _levelIndex, int _bestScore, bool _topToBottom,
+        bool _isendless, bool _isExtreme, bool _isMode, int _levelIndex, int _bestScore, bool _topToBottom,
         Action _onFinish, Action<int> _onLose, Action _onContinue, Action _onUnlock) {
         world = _world;
         currentGameplay = _currentGameplay;

@@ -53,10 +53,6 @@ public class UIManager : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
-		// The in-game "no more taps" sign of ThreePointLimit runs: shown on a tap inside the zone,
-		// hidden when the ball leaves it.
-		EventManager.Instance.onThreePointLimitCantJump += () => pages[(int)Page.InGame].SendMessage("CantJump");
-		EventManager.Instance.onThreeTimeLimit += (bool _isInside) => pages[(int)Page.InGame].SendMessage("CanJump", !_isInside);
 	}
 
 	#region PAGE METHODS

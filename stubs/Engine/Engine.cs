@@ -41,6 +41,10 @@ namespace UnityEngine
         /// <summary>When set, Application.internetReachability reports NotReachable.</summary>
         public static bool Offline { get; set; }
 
+        /// <summary>Run by each physics step after the bodies move: the host's lasting contacts
+        /// (trigger stays), which Unity reports once a step.</summary>
+        public static Action FixedStepContacts;
+
         #region Host API
         /// <summary>Destroys everything and starts again: time 0, timeScale 1, no input, online,
         /// fixed random seed, PlayerPrefs loaded from the given folder.</summary>
@@ -57,6 +61,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             loadingScene = false;
             Offline = false;
+            FixedStepContacts = null;
             Time.Reset();
             Input.Reset();
             Random.InitState(12345);
@@ -120,6 +125,7 @@ namespace UnityEngine
                     Rigidbody2D body = bodies[i];
                     if (!body.destroyed && !body.go.isAsset && body.go.activeInHierarchy) body.Simulate(Time.fixedDeltaTime);
                 }
+                if (FixedStepContacts != null) FixedStepContacts();
                 Time.inFixed = false;
             }
             RunStarts();

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using Xunit;
+
+// The engine stand-in is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the host's scene and plays host commands, as a player would.
+/// </summary>
+static class Play
+{
+    /// <summary>
+    /// A new, empty data folder (a new player).
+    /// </summary>
+    public static string NewData()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "dunk-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>
+    /// Starts the game on the data folder (a new player's when none is given) and returns it.
+    /// </summary>
+    public static string Start(string _data = null)
+    {
+        _data = _data ?? NewData();
+        SceneBuilder.Build(_data);
+        return _data;
+    }
+
+    /// <summary>
+    /// Runs host commands, one a line.
+    /// </summary>
+    public static void Run(params string[] _commands)
+    {
+        foreach (string command in _commands)
+        {
+            Program.Execute(command);
+        }
+    }
+
+    /// <summary>
+    /// From start-up to the main endless run on the in-game page.
+    /// </summary>
+    public static void StartEndless()
+    {
+        Run("click UIManager ChangePage 0", "click GameManager PlayMainEndless", "click UIManager ChangePage 1");
+    }
+}
