@@ -151,10 +151,12 @@ namespace UnityEngine
             Input.pendingPress = true;
         }
 
-        /// <summary>The finger lifts: the next frame shows an Ended touch, the one after none.</summary>
-        public static void Release()
+        /// <summary>The finger lifts (_moved away from where it went down, for a swipe): the next frame
+        /// shows an Ended touch, the one after none.</summary>
+        public static void Release(Vector2 _moved = default(Vector2))
         {
             Input.pendingRelease = true;
+            Input.releaseMove = _moved;
         }
 
         /// <summary>Delivers a message to every MonoBehaviour of every active scene object.</summary>

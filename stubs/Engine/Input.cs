@@ -25,6 +25,8 @@ namespace UnityEngine
     public static class Input
     {
         internal static bool pendingPress, pendingRelease;
+        // How far the finger moved before lifting (a swipe); the Ended touch shows it.
+        internal static Vector2 releaseMove;
         static bool touching;
         static TouchPhase phase;
 
@@ -38,7 +40,8 @@ namespace UnityEngine
         public static Touch GetTouch(int _index)
         {
             if (!touching || _index != 0) throw new System.ArgumentException("Index out of bounds.");
-            return new Touch { fingerId = 0, position = new Vector2(Screen.width / 2f, Screen.height / 2f), phase = phase };
+            Vector2 move = phase == TouchPhase.Ended ? releaseMove : Vector2.zero;
+            return new Touch { fingerId = 0, position = new Vector2(Screen.width / 2f + move.x, Screen.height / 2f + move.y), phase = phase };
         }
 
         public static Touch[] touches
