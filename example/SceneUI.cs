@@ -254,13 +254,10 @@ public static partial class SceneBuilder
         Engine.MarkAsPrefab(character.gameObject);
         Set(page, "charPref", character);
 
-        // The buy button: its click buys through IAPButton; a paid character is unlocked.
+        // The buy button: its click buys through IAPButton; the page unlocks a paid character.
         Button buy = Add<Button>("BuyButton", c);
         IAPButton iap = buy.gameObject.AddComponent<IAPButton>();
-        iap.onPurchaseComplete.AddListener((Product _product) => {
-            GameManager.Instance.UnlockCharacter(GameManager.Instance.playerManager.GetSkinIdByStoreId(_product.definition.id));
-            page.OnTransactionSuccess(_product);
-        });
+        iap.onPurchaseComplete.AddListener(page.OnTransactionSuccess);
         iap.onPurchaseFailed.AddListener(page.OnIapBtnFailed);
         Set(page, "iapBtn", iap);
         Set(page, "iapRealBtn", buy);
@@ -421,10 +418,14 @@ public static partial class SceneBuilder
         Set(popup, "soundOn", Obj("SoundOn", c));
         Set(popup, "soundOff", Obj("SoundOff", c, false));
         List<SpinToggle> toggles = new List<SpinToggle>();
+        ToggleGroup group = c.gameObject.AddComponent<ToggleGroup>();
         for (int i = 1; i <= 3; i++)
         {
             SpinToggle toggle = Add<SpinToggle>("Track" + i, c);
-            toggle.gameObject.AddComponent<Toggle>();
+            Toggle widget = toggle.gameObject.AddComponent<Toggle>();
+            widget.group = group;
+            int track = i - 1;
+            widget.onValueChanged.AddListener((bool _on) => toggle.OnStateChange(track));
             Set(toggle, "label", Add<Text>("Label", toggle.transform));
             toggles.Add(toggle);
         }

@@ -348,6 +348,8 @@ public class CharacterSelectPage : AbstractMenuPage {
     }
 
 	public void OnTransactionSuccess (Product _prod) {
+		// The paid product unlocks its skin before the refresh, so Swap offers Play for it.
+		GameManager.Instance.UnlockCharacter (GameManager.Instance.playerManager.GetSkinIdByStoreId (_prod.definition.id));
 		swipeStart = true;
 		purchased = false;
 		Swap ();

@@ -36,6 +36,6 @@ public class InvitePopup : MenuPopup {
 
     public void OnTelegramButton() {
             GameManager.Instance.audioManager.PlayButtonSound();
-        Application.OpenURL("tg://msg?text=test");
+        Application.OpenURL("tg://msg?text=" + inviteLink);
     }
 }

@@ -3,6 +3,15 @@ namespace UnityEngine.UI
 {
 	public class InputField : MonoBehaviour
 	{
-		public string text = "";
+		private string typed = "";
+
+		/// <summary>
+		/// What typing sets (the host: click InputField set_text 0).
+		/// </summary>
+		public string text
+		{
+			get { return typed; }
+			set { typed = value; }
+		}
 	}
 }
