@@ -61,6 +61,9 @@ public class AudioManager : MonoBehaviour {
         } else {
             MuteSound();
         }
+        // Saved switches count as the player's own, so UnmuteAll after an ad keeps them off.
+        isMusicStopedByUser = !GameManager.Instance.userData.MusicOn;
+        isSoundStopedByUser = !GameManager.Instance.userData.SoundOn;
     }
 
 
