@@ -182,6 +182,7 @@ public class LimitPlayer : BasePlayer
     {
         // Adds a full budget instead of resetting: 2 left with maxTries 5 gives 7.
         currentTries += maxTries;
+        canJump = true;
         EventManager.Instance.SendTimePlayerTime(currentTries);
     }
     #endregion
