@@ -12,7 +12,7 @@ public class EndlessRunTests
 {
     static Transform Widget(int _page, string _name)
     {
-        return UIManager.Instance.pages[_page].GetComponentsInChildren<Transform>(true).First(t => t.name == _name);
+        return Play.Named(UIManager.Instance.pages[_page].transform, _name).transform;
     }
 
     static string Text(int _page, string _name)
@@ -25,7 +25,7 @@ public class EndlessRunTests
         return GameManager.Instance.audioManager.GetComponentsInChildren<AudioSource>(true).First(s => s.name == _name);
     }
 
-    static BasePlayer Ball { get { return GameManager.Instance.playerManager.currentPlayer; } }
+    static BasePlayer Ball { get { return Play.Ball; } }
 
     [Fact]
     public void DunksAndStarsScoreWithThePerfectEffectAndTheStarSound()

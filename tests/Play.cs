@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // The engine stand-in is one static world: tests run one at a time.
@@ -40,6 +42,38 @@ static class Play
             Program.Execute(command);
         }
     }
+
+    /// <summary>
+    /// Runs host commands and returns what they printed.
+    /// </summary>
+    public static string Printed(params string[] _commands)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            Run(_commands);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
+    /// <summary>
+    /// The object of that name under _root, active or not.
+    /// </summary>
+    public static GameObject Named(Component _root, string _name)
+    {
+        return _root.GetComponentsInChildren<Transform>(true).First(t => t.name == _name).gameObject;
+    }
+
+    /// <summary>
+    /// The ball of the current player.
+    /// </summary>
+    public static BasePlayer Ball { get { return GameManager.Instance.playerManager.currentPlayer; } }
 
     /// <summary>
     /// From start-up to the main endless run on the in-game page.

@@ -7,7 +7,7 @@ using Xunit;
 /// </summary>
 public class PlayerTypeTests
 {
-    static BasePlayer Ball { get { return GameManager.Instance.playerManager.currentPlayer; } }
+    static BasePlayer Ball { get { return Play.Ball; } }
 
     static Vector2 Speed { get { return Ball.rb.velocity; } }
 

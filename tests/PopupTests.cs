@@ -11,25 +11,6 @@ using Xunit;
 /// </summary>
 public class PopupTests
 {
-    /// <summary>
-    /// Runs host commands and returns what they printed.
-    /// </summary>
-    static string Printed(params string[] _commands)
-    {
-        StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            Play.Run(_commands);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
-    }
-
     static T Widget<T>(string _spec)
     {
         return (T)Program.Find(_spec);
@@ -86,7 +67,7 @@ public class PopupTests
         {
             string[] p = page.Split(' ');
             Play.Run("click UIManager ChangePage 0", "click UIManager ChangePage " + p[0]);
-            string printed = Printed("click " + p[1] + " OnFacebookBtn", "click " + p[1] + " OnInstagramBtn", "click " + p[1] + " OnCheckOutButton");
+            string printed = Play.Printed("click " + p[1] + " OnFacebookBtn", "click " + p[1] + " OnInstagramBtn", "click " + p[1] + " OnCheckOutButton");
             Assert.Contains("[OpenURL] fb://page/", printed);
             Assert.Contains("[OpenURL] instagram://user?username=", printed);
             Assert.Contains("[OpenURL] https://play.google.com/store/apps/developer?id=", printed);
@@ -100,7 +81,7 @@ public class PopupTests
     {
         Play.Start();
         Play.Run("click UIManager ChangePage 0", "click UIManager OpenInvitePopup");
-        string printed = Printed("click InvitePopup OnFacebookButton", "click InvitePopup OnEmailButton", "click InvitePopup OnSMSBUtton",
+        string printed = Play.Printed("click InvitePopup OnFacebookButton", "click InvitePopup OnEmailButton", "click InvitePopup OnSMSBUtton",
             "click InvitePopup OnWhatsAppButton", "click InvitePopup OnViberButton", "click InvitePopup OnTelegramButton");
         string invite = Widget<InvitePopup>("InvitePopup").inviteLink;
         Assert.Contains("[facebook] app invite https://fb.me/", printed);
@@ -117,7 +98,7 @@ public class PopupTests
         Play.Run("click UIManager ChangePage 0", "click UIManager ChangePage 4", "click CharacterSelectPage OnVIPButton", "click VipPopup OnIapBtnPressed");
         Button get = Widget<Button>("VipPopup.iapBtn");
         Assert.False(get.interactable);
-        Assert.Contains("[billing] vip not paid", Printed("click IAPButton#3 PurchaseProduct", "wait 2.5"));
+        Assert.Contains("[billing] vip not paid", Play.Printed("click IAPButton#3 PurchaseProduct", "wait 2.5"));
         Assert.True(get.interactable);
 
         get.GetComponent<IAPButton>().TestCompletePurchase();

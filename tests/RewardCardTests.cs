@@ -28,14 +28,6 @@ public class RewardCardTests
         return Get<GameOverPage>().GetComponentInChildren<T>(true);
     }
 
-    /// <summary>
-    /// The object of that name under _root, active or not.
-    /// </summary>
-    static GameObject Named(Component _root, string _name)
-    {
-        return _root.GetComponentsInChildren<Transform>(true).First(t => t.name == _name).gameObject;
-    }
-
     static bool Shown<T>() where T : Component
     {
         return Card<T>().gameObject.activeInHierarchy;
@@ -54,15 +46,6 @@ public class RewardCardTests
         }
     }
 
-    static string Console(params string[] _commands)
-    {
-        StringWriter output = new StringWriter();
-        TextWriter console = System.Console.Out;
-        System.Console.SetOut(output);
-        try { Play.Run(_commands); }
-        finally { System.Console.SetOut(console); }
-        return output.ToString();
-    }
 
     [Fact]
     public void CountedCardsLeadToTheGiftLevelsInviteAndModes()
@@ -133,7 +116,7 @@ public class RewardCardTests
         string data = Play.Start();
         Lose(10);
         Assert.True(Shown<GORateUsLabel>());
-        Assert.Contains("[OpenURL] market://", Console("click GORateUsLabel OnButton"));
+        Assert.Contains("[OpenURL] market://", Play.Printed("click GORateUsLabel OnButton"));
         // The interstitial of this game over made the next return one from an ad
         Play.Run("pause", "resume", "wait 0.2", "pause");
         Thread.Sleep(4100);
@@ -142,7 +125,7 @@ public class RewardCardTests
         Assert.Equal(2, GameManager.Instance.userData.TotalLogin);
         Lose(2);
         Assert.True(Shown<GOTryOurNewGame>());
-        Assert.Contains("[OpenURL] market://", Console("click GOTryOurNewGame OnButton"));
+        Assert.Contains("[OpenURL] market://", Play.Printed("click GOTryOurNewGame OnButton"));
         Play.Start(data);
         Assert.True(GameManager.Instance.userData.Rated);
     }
@@ -170,7 +153,7 @@ public class RewardCardTests
         GameManager.Instance.userData.TotalGamesPlayed = 20;
         Lose(11);
         Assert.True(Shown<GOBuyCharacterLabel>());
-        Button buy = Named(Card<GOBuyCharacterLabel>(), "BuyButton").GetComponent<Button>();
+        Button buy = Play.Named(Card<GOBuyCharacterLabel>(), "BuyButton").GetComponent<Button>();
         Play.Run("click GOBuyCharacterLabel OnIapBtnPressed", "click GOBuyCharacterLabel.iapBtn PurchaseProduct", "wait 1");
         Assert.False(buy.interactable);
         Play.Run("wait 1.5");
@@ -188,7 +171,7 @@ public class RewardCardTests
     {
         Play.Start();
         SdkLog.lines.Clear();
-        AudioSource music = Named(Get<AudioManager>(), "BackMusic").GetComponent<AudioSource>();
+        AudioSource music = Play.Named(Get<AudioManager>(), "BackMusic").GetComponent<AudioSource>();
         // Runs of 11 s pass the 10 s interstitial timer
         Play.StartEndless();
         Play.Run("tap", "wait 11", "hit obstacle", "wait 2");
@@ -217,7 +200,7 @@ public class RewardCardTests
         Play.Run("click InGamePage OnResumeGame", "wait 0.2");
         Assert.NotEqual(y, ball.position.y);
         Play.Run("pause");
-        Assert.True(Named(Get<InGamePage>(), "PausePage").activeSelf);
+        Assert.True(Play.Named(Get<InGamePage>(), "PausePage").activeSelf);
         Play.Run("resume");
         Assert.Equal(2, PlayerPrefs.GetInt("TotalLogin"));
         Play.Run("click InGamePage OnResumeGame", "hit obstacle", "wait 2");
@@ -237,17 +220,17 @@ public class RewardCardTests
         Play.Run("click SoundPopup MuteMusic", "click SoundPopup MuteSound", "click SpinToggle#3 OnStateChange 2");
         Play.Start(data);
         AudioManager audio = Get<AudioManager>();
-        AudioSource music = Named(audio, "BackMusic").GetComponent<AudioSource>();
+        AudioSource music = Play.Named(audio, "BackMusic").GetComponent<AudioSource>();
         Assert.True(music.mute);
         Assert.Equal("Music/Track3", music.clip.name);
-        Assert.Equal(0f, Named(audio, "Star").GetComponent<AudioSource>().volume);
+        Assert.Equal(0f, Play.Named(audio, "Star").GetComponent<AudioSource>().volume);
         Lose(2);
         Assert.True(Interstitials() > 0);
         Assert.True(music.mute);
-        Assert.Equal(0f, Named(audio, "Star").GetComponent<AudioSource>().volume);
+        Assert.Equal(0f, Play.Named(audio, "Star").GetComponent<AudioSource>().volume);
 
         Play.Run("click GameOverPage OnRefreshButton", "tap", "enter DoubleTap", "stay DoubleTap 1.1");
-        GameObject hint = Named(Get<UIManager>(), "DoubleTapHint");
+        GameObject hint = Play.Named(Get<UIManager>(), "DoubleTapHint");
         Assert.True(hint.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("FirstTimeInDoubleTap"));
         hint.SetActive(false);
