@@ -69,24 +69,6 @@ namespace EventBridge {
             }
         }
 
-        /// <summary>
-        /// Method which will trigger onRestoreSuccessfull.
-        /// </summary>
-        public void SendOnRestoreSuccessfull() {
-            if (onRestoreSuccessfull != null) {
-                onRestoreSuccessfull();
-            }
-        }
-
-        /// <summary>
-        /// Method which will trigger onRestoreFail.
-        /// </summary>
-        public void SendOnRestoreFail() {
-            if (onRestoreFail != null) {
-                onRestoreFail();
-            }
-        }
-
         #endregion
     }
 }
