@@ -103,7 +103,8 @@ public class GameRuleTests
         Play.Run("wait 5");
         Assert.True(Die(2));
         Play.Run("wait 5");
-        Assert.False(Die(10));
+        Assert.True(Die(11));
+        Play.Run("wait 5");
         Assert.False(Die(9));
     }
     #endregion
