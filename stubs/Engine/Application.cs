@@ -7,7 +7,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
@@ -67,12 +66,6 @@ namespace UnityEngine
         }
 
         public static void Log(object _message) { Write("", _message); }
-        public static void Log(object _message, Object _context) { Write("", _message); }
-        public static void LogWarning(object _message) { Write("[Warning] ", _message); }
-        public static void LogWarning(object _message, Object _context) { Write("[Warning] ", _message); }
         public static void LogError(object _message) { Write("[Error] ", _message); }
-        public static void LogError(object _message, Object _context) { Write("[Error] ", _message); }
-        public static void LogException(Exception _exception) { Write("[Exception] ", _exception); }
-        public static void LogFormat(string _format, params object[] _args) { Write("", string.Format(_format, _args)); }
     }
 }

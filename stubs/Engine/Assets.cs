@@ -1,7 +1,6 @@
 // Stand-in for Unity's engine: assets (Sprite, Texture, Material, AudioClip, AnimationClip,
 // RuntimeAnimatorController), Resources (blank placeholders) and AnimationCurve.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -19,34 +18,17 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-
         public void SetTexture(string _name, Texture _value)
         {
-            textures[_name] = _value;
-        }
-
-        public Texture GetTexture(string _name)
-        {
-            Texture t;
-            return textures.TryGetValue(_name, out t) ? t : null;
         }
     }
 
     public class AudioClip : Object
     {
-        public float length
-        {
-            get { return AudioSource.playLength; }
-        }
     }
 
     public class AnimationClip : Object
     {
-        public float length
-        {
-            get { return Animation.playLength; }
-        }
     }
 
     public class RuntimeAnimatorController : Object
@@ -70,11 +52,6 @@ namespace UnityEngine
     /// <summary>Nothing is packed with the game: Load gives a blank object named after the path.</summary>
     public static class Resources
     {
-        public static Object Load(string _path)
-        {
-            return Load(_path, typeof(Object));
-        }
-
         public static Object Load(string _path, Type _systemTypeInstance)
         {
             if (_systemTypeInstance == typeof(GameObject))
@@ -93,19 +70,9 @@ namespace UnityEngine
             return (T)Load(_path, typeof(T));
         }
 
-        public static Object[] LoadAll(string _path)
-        {
-            return new Object[0];
-        }
-
         public static Object[] LoadAll(string _path, Type _systemTypeInstance)
         {
             return new Object[0];
-        }
-
-        public static T[] LoadAll<T>(string _path) where T : Object
-        {
-            return new T[0];
         }
     }
 

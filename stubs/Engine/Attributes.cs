@@ -44,16 +44,5 @@ namespace UnityEngine
         public Type m_Type0;
         public Type m_Type1;
         public Type m_Type2;
-
-        public RequireComponent(Type _requiredComponent)
-        {
-            m_Type0 = _requiredComponent;
-        }
-
-        public RequireComponent(Type _requiredComponent, Type _requiredComponent2)
-        {
-            m_Type0 = _requiredComponent;
-            m_Type1 = _requiredComponent2;
-        }
     }
 }

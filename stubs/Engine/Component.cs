@@ -1,6 +1,4 @@
 // Stand-in for Unity's engine: Component and Behaviour (forwarding to the GameObject, enabled state).
-using System;
-
 namespace UnityEngine
 {
     /// <summary>
@@ -36,25 +34,10 @@ namespace UnityEngine
             set { go.tag = value; }
         }
 
-        public bool CompareTag(string _tag)
-        {
-            return go.CompareTag(_tag);
-        }
-
         #region Lookups
         public T GetComponent<T>()
         {
             return go.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type _type)
-        {
-            return go.GetComponent(_type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return go.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()
@@ -76,24 +59,9 @@ namespace UnityEngine
         {
             return go.GetComponentsInChildren<T>(_includeInactive);
         }
-
-        public T GetComponentInParent<T>()
-        {
-            return go.GetComponentInParent<T>();
-        }
         #endregion
 
         #region Messages
-        public void SendMessage(string _methodName)
-        {
-            go.SendMessage(_methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string _methodName, object _value)
-        {
-            go.SendMessage(_methodName, _value, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string _methodName, object _value, SendMessageOptions _options)
         {
             go.SendMessage(_methodName, _value, _options);
@@ -117,11 +85,6 @@ namespace UnityEngine
                 enabledField = value;
                 EnabledChanged();
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledField && go.activeInHierarchy; }
         }
 
         internal virtual void EnabledChanged()

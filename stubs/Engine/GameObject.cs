@@ -21,10 +21,6 @@ namespace UnityEngine
         internal bool isAsset;
         string tagField = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string _name) : this(_name, new Type[0])
         {
         }
@@ -142,41 +138,10 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in components)
-            {
-                if (c is T t) list.Add(t);
-            }
-            return list.ToArray();
-        }
-
-        public Component[] GetComponents(Type _type)
-        {
-            return Collect(_type, false, false).ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
         public T GetComponentInChildren<T>(bool _includeInactive)
         {
             List<Component> list = Collect(typeof(T), true, _includeInactive);
             return list.Count > 0 ? (T)(object)list[0] : default(T);
-        }
-
-        public Component GetComponentInChildren(Type _type)
-        {
-            List<Component> list = Collect(_type, true, false);
-            return list.Count > 0 ? list[0] : null;
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool _includeInactive)
@@ -222,21 +187,6 @@ namespace UnityEngine
         #endregion
 
         #region Messages
-        public void SendMessage(string _methodName)
-        {
-            SendMessage(_methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string _methodName, object _value)
-        {
-            SendMessage(_methodName, _value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string _methodName, SendMessageOptions _options)
-        {
-            SendMessage(_methodName, null, _options);
-        }
-
         /// <summary>Calls the method on every MonoBehaviour of this object, enabled or not.</summary>
         public void SendMessage(string _methodName, object _value, SendMessageOptions _options)
         {

@@ -4,7 +4,6 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began = 0,
-        Moved = 1,
         Stationary = 2,
         Ended = 3,
         Canceled = 4
@@ -12,9 +11,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -41,7 +38,7 @@ namespace UnityEngine
         {
             if (!touching || _index != 0) throw new System.ArgumentException("Index out of bounds.");
             Vector2 move = phase == TouchPhase.Ended ? releaseMove : Vector2.zero;
-            return new Touch { fingerId = 0, position = new Vector2(Screen.width / 2f + move.x, Screen.height / 2f + move.y), phase = phase };
+            return new Touch { position = new Vector2(Screen.width / 2f + move.x, Screen.height / 2f + move.y), phase = phase };
         }
 
         public static Touch[] touches
@@ -49,19 +46,9 @@ namespace UnityEngine
             get { return touching ? new[] { GetTouch(0) } : new Touch[0]; }
         }
 
-        public static Vector3 mousePosition
-        {
-            get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); }
-        }
-
         public static bool GetMouseButtonDown(int _button)
         {
             return _button == 0 && touching && phase == TouchPhase.Began;
-        }
-
-        public static bool GetMouseButton(int _button)
-        {
-            return _button == 0 && touching && phase != TouchPhase.Ended;
         }
 
         public static bool GetMouseButtonUp(int _button)

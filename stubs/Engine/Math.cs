@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine: math types (Vector2, Vector3, Quaternion, Mathf, Random, Color,
-// Color32, Rect).
+// Rect).
 using System;
 using System.Globalization;
 
@@ -17,13 +17,8 @@ namespace UnityEngine
         }
 
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 one { get { return new Vector2(1f, 1f); } }
         public static Vector2 up { get { return new Vector2(0f, 1f); } }
-        public static Vector2 down { get { return new Vector2(0f, -1f); } }
-        public static Vector2 left { get { return new Vector2(-1f, 0f); } }
-        public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
-        public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
         public Vector2 normalized
@@ -40,29 +35,13 @@ namespace UnityEngine
             this = normalized;
         }
 
-        public static float Distance(Vector2 _a, Vector2 _b) { return (_a - _b).magnitude; }
-        public static float Dot(Vector2 _a, Vector2 _b) { return _a.x * _b.x + _a.y * _b.y; }
-
-        public static Vector2 Lerp(Vector2 _a, Vector2 _b, float _t)
-        {
-            _t = Mathf.Clamp01(_t);
-            return new Vector2(_a.x + (_b.x - _a.x) * _t, _a.y + (_b.y - _a.y) * _t);
-        }
-
         public static Vector2 operator +(Vector2 _a, Vector2 _b) { return new Vector2(_a.x + _b.x, _a.y + _b.y); }
-        public static Vector2 operator -(Vector2 _a, Vector2 _b) { return new Vector2(_a.x - _b.x, _a.y - _b.y); }
         public static Vector2 operator -(Vector2 _a) { return new Vector2(-_a.x, -_a.y); }
         public static Vector2 operator *(Vector2 _a, float _d) { return new Vector2(_a.x * _d, _a.y * _d); }
-        public static Vector2 operator *(float _d, Vector2 _a) { return new Vector2(_a.x * _d, _a.y * _d); }
         public static Vector2 operator /(Vector2 _a, float _d) { return new Vector2(_a.x / _d, _a.y / _d); }
-        public static bool operator ==(Vector2 _a, Vector2 _b) { return (_a - _b).sqrMagnitude < 9.99999944E-11f; }
-        public static bool operator !=(Vector2 _a, Vector2 _b) { return !(_a == _b); }
 
         public static implicit operator Vector2(Vector3 _v) { return new Vector2(_v.x, _v.y); }
         public static implicit operator Vector3(Vector2 _v) { return new Vector3(_v.x, _v.y, 0f); }
-
-        public override bool Equals(object _other) { return _other is Vector2 v && x.Equals(v.x) && y.Equals(v.y); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
 
         public override string ToString()
         {
@@ -93,11 +72,8 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-        public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -110,9 +86,6 @@ namespace UnityEngine
                 return m > 1e-5f ? this / m : zero;
             }
         }
-
-        public static float Distance(Vector3 _a, Vector3 _b) { return (_a - _b).magnitude; }
-        public static float Dot(Vector3 _a, Vector3 _b) { return _a.x * _b.x + _a.y * _b.y + _a.z * _b.z; }
 
         public static Vector3 Cross(Vector3 _a, Vector3 _b)
         {
@@ -134,22 +107,11 @@ namespace UnityEngine
             return _vector / (float)Math.Sqrt(sqr) * _maxLength;
         }
 
-        public static Vector3 MoveTowards(Vector3 _current, Vector3 _target, float _maxDistanceDelta)
-        {
-            Vector3 d = _target - _current;
-            float m = d.magnitude;
-            if (m <= _maxDistanceDelta || m == 0f) return _target;
-            return _current + d / m * _maxDistanceDelta;
-        }
-
         public static Vector3 operator +(Vector3 _a, Vector3 _b) { return new Vector3(_a.x + _b.x, _a.y + _b.y, _a.z + _b.z); }
         public static Vector3 operator -(Vector3 _a, Vector3 _b) { return new Vector3(_a.x - _b.x, _a.y - _b.y, _a.z - _b.z); }
-        public static Vector3 operator -(Vector3 _a) { return new Vector3(-_a.x, -_a.y, -_a.z); }
         public static Vector3 operator *(Vector3 _a, float _d) { return new Vector3(_a.x * _d, _a.y * _d, _a.z * _d); }
         public static Vector3 operator *(float _d, Vector3 _a) { return new Vector3(_a.x * _d, _a.y * _d, _a.z * _d); }
         public static Vector3 operator /(Vector3 _a, float _d) { return new Vector3(_a.x / _d, _a.y / _d, _a.z / _d); }
-        public static bool operator ==(Vector3 _a, Vector3 _b) { return (_a - _b).sqrMagnitude < 9.99999944E-11f; }
-        public static bool operator !=(Vector3 _a, Vector3 _b) { return !(_a == _b); }
 
         public override bool Equals(object _other) { return _other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z); }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
@@ -248,27 +210,14 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
-        public const float Infinity = float.PositiveInfinity;
-        public const float Epsilon = float.Epsilon;
 
         public static float Abs(float _f) { return Math.Abs(_f); }
-        public static int Abs(int _i) { return Math.Abs(_i); }
-        public static float Sin(float _f) { return (float)Math.Sin(_f); }
-        public static float Cos(float _f) { return (float)Math.Cos(_f); }
-        public static float Sqrt(float _f) { return (float)Math.Sqrt(_f); }
-        public static float Pow(float _f, float _p) { return (float)Math.Pow(_f, _p); }
-        public static float Sign(float _f) { return _f >= 0f ? 1f : -1f; }
         public static float Min(float _a, float _b) { return _a < _b ? _a : _b; }
         public static int Min(int _a, int _b) { return _a < _b ? _a : _b; }
         public static float Max(float _a, float _b) { return _a > _b ? _a : _b; }
         public static int Max(int _a, int _b) { return _a > _b ? _a : _b; }
         public static float Floor(float _f) { return (float)Math.Floor(_f); }
-        public static float Ceil(float _f) { return (float)Math.Ceiling(_f); }
-        public static float Round(float _f) { return (float)Math.Round(_f); }
-        public static int FloorToInt(float _f) { return (int)Math.Floor(_f); }
         public static int CeilToInt(float _f) { return (int)Math.Ceiling(_f); }
-        public static int RoundToInt(float _f) { return (int)Math.Round(_f); }
 
         public static float Clamp(float _value, float _min, float _max)
         {
@@ -288,17 +237,6 @@ namespace UnityEngine
         public static float Lerp(float _a, float _b, float _t)
         {
             return _a + (_b - _a) * Clamp01(_t);
-        }
-
-        public static float MoveTowards(float _current, float _target, float _maxDelta)
-        {
-            if (Math.Abs(_target - _current) <= _maxDelta) return _target;
-            return _current + Sign(_target - _current) * _maxDelta;
-        }
-
-        public static bool Approximately(float _a, float _b)
-        {
-            return Math.Abs(_b - _a) < Math.Max(1E-06f * Math.Max(Math.Abs(_a), Math.Abs(_b)), Epsilon * 8f);
         }
 
         public static float Repeat(float _t, float _length)
@@ -334,11 +272,6 @@ namespace UnityEngine
         {
             return _min + (float)generator.NextDouble() * (_max - _min);
         }
-
-        public static float value
-        {
-            get { return (float)generator.NextDouble(); }
-        }
     }
 
     public struct Color
@@ -356,29 +289,10 @@ namespace UnityEngine
             a = _a;
         }
 
-        public Color(float _r, float _g, float _b) : this(_r, _g, _b, 1f)
-        {
-        }
-
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-        public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-        public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-
-        public static Color Lerp(Color _a, Color _b, float _t)
-        {
-            _t = Mathf.Clamp01(_t);
-            return new Color(_a.r + (_b.r - _a.r) * _t, _a.g + (_b.g - _a.g) * _t, _a.b + (_b.b - _a.b) * _t, _a.a + (_b.a - _a.a) * _t);
-        }
 
         public static bool operator ==(Color _x, Color _y) { return _x.r == _y.r && _x.g == _y.g && _x.b == _y.b && _x.a == _y.a; }
         public static bool operator !=(Color _x, Color _y) { return !(_x == _y); }
-
-        public static implicit operator Color(Color32 _c) { return new Color(_c.r / 255f, _c.g / 255f, _c.b / 255f, _c.a / 255f); }
 
         public override bool Equals(object _other) { return _other is Color c && this == c; }
         public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
@@ -386,28 +300,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
-    }
-
-    public struct Color32
-    {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
-
-        public Color32(byte _r, byte _g, byte _b, byte _a)
-        {
-            r = _r;
-            g = _g;
-            b = _b;
-            a = _a;
-        }
-
-        public static implicit operator Color32(Color _c)
-        {
-            return new Color32((byte)Mathf.RoundToInt(Mathf.Clamp01(_c.r) * 255f), (byte)Mathf.RoundToInt(Mathf.Clamp01(_c.g) * 255f),
-                (byte)Mathf.RoundToInt(Mathf.Clamp01(_c.b) * 255f), (byte)Mathf.RoundToInt(Mathf.Clamp01(_c.a) * 255f));
         }
     }
 

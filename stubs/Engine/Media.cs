@@ -7,8 +7,6 @@ namespace UnityEngine
     /// <summary>Camera.main is the first enabled camera tagged MainCamera in the scene.</summary>
     public class Camera : Behaviour
     {
-        public float orthographicSize { get; set; } = 5f;
-
         public static Camera main
         {
             get
@@ -27,8 +25,6 @@ namespace UnityEngine
     {
         Material materialField;
 
-        public bool enabled { get; set; } = true;
-
         /// <summary>A blank material is made on first use when none was set.</summary>
         public Material material
         {
@@ -44,7 +40,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class ParticleSystemRenderer : Renderer
@@ -60,7 +55,6 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
         public bool loop { get; set; }
 
@@ -80,19 +74,6 @@ namespace UnityEngine
         {
             playing = false;
         }
-
-        public void Pause()
-        {
-            playing = false;
-        }
-
-        public void PlayOneShot(AudioClip _clip)
-        {
-        }
-
-        public void PlayOneShot(AudioClip _clip, float _volumeScale)
-        {
-        }
     }
 
     /// <summary>Playback settings of one clip of an Animation.</summary>
@@ -107,7 +88,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         internal const float playLength = 0.5f;
-        string playingName;
         double playEnd = -1;
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
@@ -128,11 +108,6 @@ namespace UnityEngine
             get { return Time.timeD < playEnd; }
         }
 
-        public bool IsPlaying(string _name)
-        {
-            return isPlaying && playingName == _name;
-        }
-
         /// <summary>Plays the default clip.</summary>
         public bool Play()
         {
@@ -141,7 +116,6 @@ namespace UnityEngine
 
         public bool Play(string _animation)
         {
-            playingName = _animation;
             playEnd = Time.timeD + playLength;
             return true;
         }
@@ -157,55 +131,17 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Remembers the parameters set and the last state played.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        internal string state;
-
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public float speed { get; set; } = 1f;
 
         public void Play(string _stateName)
         {
-            state = _stateName;
-        }
-
-        public void SetTrigger(string _name) { parameters[_name] = true; }
-        public void ResetTrigger(string _name) { parameters[_name] = false; }
-        public void SetBool(string _name, bool _value) { parameters[_name] = _value; }
-        public void SetInteger(string _name, int _value) { parameters[_name] = _value; }
-        public void SetFloat(string _name, float _value) { parameters[_name] = _value; }
-
-        public bool GetBool(string _name)
-        {
-            object v;
-            return parameters.TryGetValue(_name, out v) && v is bool b && b;
-        }
-
-        public int GetInteger(string _name)
-        {
-            object v;
-            return parameters.TryGetValue(_name, out v) && v is int i ? i : 0;
-        }
-
-        public float GetFloat(string _name)
-        {
-            object v;
-            return parameters.TryGetValue(_name, out v) && v is float f ? f : 0f;
         }
     }
 
-    /// <summary>Plays from Play until Stop.</summary>
     public class ParticleSystem : Component
     {
-        bool playing;
-
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
-
         public void Play()
         {
             Play(true);
@@ -213,26 +149,6 @@ namespace UnityEngine
 
         public void Play(bool _withChildren)
         {
-            foreach (ParticleSystem p in Systems(_withChildren)) p.playing = true;
-        }
-
-        public void Stop()
-        {
-            Stop(true);
-        }
-
-        public void Stop(bool _withChildren)
-        {
-            foreach (ParticleSystem p in Systems(_withChildren)) p.playing = false;
-        }
-
-        public void Clear()
-        {
-        }
-
-        ParticleSystem[] Systems(bool _withChildren)
-        {
-            return _withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
         }
     }
 }

@@ -102,12 +102,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(Coroutine _routine)
-        {
-            if (_routine == null) throw new NullReferenceException("routine is null");
-            Engine.StopRoutine(_routine);
-        }
-
         public void StopCoroutine(string _methodName)
         {
             foreach (Coroutine c in routines.ToArray())
@@ -127,22 +121,6 @@ namespace UnityEngine
         public void Invoke(string _methodName, float _time)
         {
             Engine.invokes.Add(new Engine.InvokeCall { owner = this, methodName = _methodName, due = Time.timeD + _time });
-        }
-
-        public void CancelInvoke()
-        {
-            foreach (Engine.InvokeCall call in Engine.invokes)
-            {
-                if (call.owner == (object)this) call.done = true;
-            }
-        }
-
-        public void CancelInvoke(string _methodName)
-        {
-            foreach (Engine.InvokeCall call in Engine.invokes)
-            {
-                if (call.owner == (object)this && call.methodName == _methodName) call.done = true;
-            }
         }
         #endregion
     }

@@ -73,61 +73,12 @@ namespace UnityEngine
             if (IsNull(_obj)) return;
             Engine.QueueDestroy(_obj, _t);
         }
-
-        public static void DontDestroyOnLoad(Object _target)
-        {
-        }
         #endregion
 
         #region Instantiate
-        public static Object Instantiate(Object _original)
-        {
-            return Engine.Clone(_original, null, false, null, null);
-        }
-
-        public static Object Instantiate(Object _original, Transform _parent)
-        {
-            return Engine.Clone(_original, _parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object _original, Transform _parent, bool _instantiateInWorldSpace)
-        {
-            return Engine.Clone(_original, _parent, _instantiateInWorldSpace, null, null);
-        }
-
-        public static Object Instantiate(Object _original, Vector3 _position, Quaternion _rotation)
-        {
-            return Engine.Clone(_original, null, false, _position, _rotation);
-        }
-
-        public static Object Instantiate(Object _original, Vector3 _position, Quaternion _rotation, Transform _parent)
-        {
-            return Engine.Clone(_original, _parent, false, _position, _rotation);
-        }
-
         public static T Instantiate<T>(T _original) where T : Object
         {
             return (T)Engine.Clone(_original, null, false, null, null);
-        }
-
-        public static T Instantiate<T>(T _original, Transform _parent) where T : Object
-        {
-            return (T)Engine.Clone(_original, _parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T _original, Transform _parent, bool _instantiateInWorldSpace) where T : Object
-        {
-            return (T)Engine.Clone(_original, _parent, _instantiateInWorldSpace, null, null);
-        }
-
-        public static T Instantiate<T>(T _original, Vector3 _position, Quaternion _rotation) where T : Object
-        {
-            return (T)Engine.Clone(_original, null, false, _position, _rotation);
-        }
-
-        public static T Instantiate<T>(T _original, Vector3 _position, Quaternion _rotation, Transform _parent) where T : Object
-        {
-            return (T)Engine.Clone(_original, _parent, false, _position, _rotation);
         }
 
         /// <summary>Copy of a plain asset (no hierarchy).</summary>

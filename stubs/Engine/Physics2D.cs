@@ -7,7 +7,6 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints2D
     {
-        None = 0,
         FreezePositionX = 1,
         FreezePositionY = 2,
         FreezePosition = 3,
@@ -17,7 +16,6 @@ namespace UnityEngine
 
     public enum ForceMode2D
     {
-        Force = 0,
         Impulse = 1
     }
 
@@ -65,12 +63,7 @@ namespace UnityEngine
             }
         }
 
-        public void AddForce(Vector2 _force)
-        {
-            AddForce(_force, ForceMode2D.Force);
-        }
-
-        /// <summary>Impulse changes the velocity at once; Force acts during the next step.</summary>
+        /// <summary>Impulse changes the velocity at once.</summary>
         public void AddForce(Vector2 _force, ForceMode2D _mode)
         {
             if (_mode == ForceMode2D.Impulse) velocityField += _force / mass;
@@ -116,21 +109,14 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-
-        public Rigidbody2D attachedRigidbody
-        {
-            get { return GetComponentInParent<Rigidbody2D>(); }
-        }
     }
 
     public sealed class CircleCollider2D : Collider2D
     {
-        public float radius { get; set; } = 0.5f;
     }
 
     public sealed class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
     }
 
     /// <summary>A contact with another collider, as the host reports it.</summary>
@@ -142,20 +128,5 @@ namespace UnityEngine
         }
 
         public Collider2D collider { get; private set; }
-
-        public GameObject gameObject
-        {
-            get { return collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return collider.attachedRigidbody; }
-        }
     }
 }

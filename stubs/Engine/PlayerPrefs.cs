@@ -8,8 +8,8 @@ using System.Text.Json;
 namespace UnityEngine
 {
     /// <summary>
-    /// Key/value store. Every value is kept as text tagged with its kind ("i:", "f:", "s:");
-    /// the file is written on every Set, Delete and Save, and read by Engine.Reset.
+    /// Key/value store. Every value is kept as text tagged with its kind ("i:", "s:");
+    /// the file is written on every Set and Save, and read by Engine.Reset.
     /// </summary>
     public static class PlayerPrefs
     {
@@ -59,19 +59,6 @@ namespace UnityEngine
             Set(_key, "i:" + _value.ToString(CultureInfo.InvariantCulture));
         }
 
-        public static float GetFloat(string _key) { return GetFloat(_key, 0f); }
-
-        public static float GetFloat(string _key, float _defaultValue)
-        {
-            string v = Get(_key, "f:");
-            return v == null ? _defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-        }
-
-        public static void SetFloat(string _key, float _value)
-        {
-            Set(_key, "f:" + _value.ToString("R", CultureInfo.InvariantCulture));
-        }
-
         public static string GetString(string _key) { return GetString(_key, ""); }
 
         public static string GetString(string _key, string _defaultValue)
@@ -87,18 +74,6 @@ namespace UnityEngine
         public static bool HasKey(string _key)
         {
             return values.ContainsKey(_key);
-        }
-
-        public static void DeleteKey(string _key)
-        {
-            values.Remove(_key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            values.Clear();
-            Save();
         }
     }
 }

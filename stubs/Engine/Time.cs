@@ -11,7 +11,7 @@ namespace UnityEngine
         internal static double timeD, unscaledD, fixedD;
         internal static int frames;
         internal static bool inFixed;
-        static float delta, unscaledDelta;
+        static float delta;
 
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -26,24 +26,9 @@ namespace UnityEngine
             get { return inFixed ? fixedDeltaTime : delta; }
         }
 
-        public static float unscaledDeltaTime
-        {
-            get { return unscaledDelta; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)unscaledD; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return (float)unscaledD; }
-        }
-
-        public static int frameCount
-        {
-            get { return frames; }
         }
 
         internal static void Reset()
@@ -51,7 +36,7 @@ namespace UnityEngine
             timeD = unscaledD = fixedD = 0;
             frames = 0;
             inFixed = false;
-            delta = unscaledDelta = 0f;
+            delta = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
         }
@@ -60,7 +45,6 @@ namespace UnityEngine
         {
             frames++;
             unscaledD += frameLength;
-            unscaledDelta = (float)frameLength;
             delta = (float)(frameLength * timeScale);
             timeD += frameLength * timeScale;
         }

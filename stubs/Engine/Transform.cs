@@ -23,11 +23,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform _parent)
-        {
-            SetParent(_parent, true);
-        }
-
         public void SetParent(Transform _parent, bool _worldPositionStays)
         {
             if ((object)_parent == parentT) return;
@@ -48,11 +43,6 @@ namespace UnityEngine
             if (was == now) return;
             if (now) Engine.Activate(go);
             else Engine.Deactivate(go);
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
         }
 
         public Transform GetChild(int _index)
@@ -79,12 +69,6 @@ namespace UnityEngine
         {
             get { return localPos; }
             set { localPos = value; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return localRot; }
-            set { localRot = value; }
         }
 
         public Vector3 localScale

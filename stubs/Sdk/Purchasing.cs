@@ -8,8 +8,7 @@ namespace UnityEngine.Purchasing
 {
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-		UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
+		PaymentDeclined
 	}
 
 	public class ProductDefinition

@@ -12,9 +12,6 @@ namespace UnityEngine.Events
 	{
 		private UnityAction calls;
 
-		public void AddListener(UnityAction _call) { calls += _call; }
-		public void RemoveListener(UnityAction _call) { calls -= _call; }
-		public void RemoveAllListeners() { calls = null; }
 		public void Invoke() { if (calls != null) calls(); }
 	}
 
@@ -24,8 +21,6 @@ namespace UnityEngine.Events
 		private UnityAction<T0> calls;
 
 		public void AddListener(UnityAction<T0> _call) { calls += _call; }
-		public void RemoveListener(UnityAction<T0> _call) { calls -= _call; }
-		public void RemoveAllListeners() { calls = null; }
 		public void Invoke(T0 _arg0) { if (calls != null) calls(_arg0); }
 	}
 
@@ -35,8 +30,6 @@ namespace UnityEngine.Events
 		private UnityAction<T0, T1> calls;
 
 		public void AddListener(UnityAction<T0, T1> _call) { calls += _call; }
-		public void RemoveListener(UnityAction<T0, T1> _call) { calls -= _call; }
-		public void RemoveAllListeners() { calls = null; }
 		public void Invoke(T0 _arg0, T1 _arg1) { if (calls != null) calls(_arg0, _arg1); }
 	}
 }
