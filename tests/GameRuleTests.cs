@@ -248,7 +248,7 @@ public class GameRuleTests
         Assert.False(UntilNext().activeSelf);
         Lose(1);
         Assert.True(UntilNext().activeSelf);
-        Assert.Equal("59", UntilNext().GetComponentInChildren<Text>().text);
+        Assert.Equal("59", UntilNext().GetComponentInChildren<Text>(true).text);
     }
 
     [Fact]
