@@ -51,11 +51,6 @@ public class GameRuleTests
         if (_win) Play.Run("click WinPage OnContinueButton");
     }
 
-    static int Ads()
-    {
-        return SdkLog.lines.Count(l => l.Contains("interstitial") && l.Contains("shown"));
-    }
-
     /// <summary>
     /// The reward cards the game over page shows.
     /// </summary>
@@ -118,9 +113,9 @@ public class GameRuleTests
         Play.Run("click UIManager ChangePage 0", "click UIManager ChangePage 2");
         Extreme();
         Extreme();
-        Assert.Equal(0, Ads());
+        Assert.Equal(0, Play.Interstitials());
         Extreme();
-        Assert.Equal(1, Ads());
+        Assert.Equal(1, Play.Interstitials());
 
         // A finished level adds one
         StartWith(6);
@@ -128,7 +123,7 @@ public class GameRuleTests
         Extreme(true);
         Extreme(true);
         Extreme();
-        Assert.Equal(1, Ads());
+        Assert.Equal(1, Play.Interstitials());
     }
 
     [Fact]
@@ -141,7 +136,7 @@ public class GameRuleTests
         Extreme();
         Play.Run("wait 11");
         Extreme();
-        Assert.Equal(0, Ads());
+        Assert.Equal(0, Play.Interstitials());
     }
 
     [Fact]
@@ -152,9 +147,9 @@ public class GameRuleTests
         Die(0);
         Play.Run("pause", "resume");
         Die(0);
-        Assert.Equal(0, Ads());
+        Assert.Equal(0, Play.Interstitials());
         Die(0);
-        Assert.Equal(1, Ads());
+        Assert.Equal(1, Play.Interstitials());
     }
 
     [Fact]
@@ -165,10 +160,10 @@ public class GameRuleTests
         Die(1);
         Die(10);
         Assert.Contains("[kiip] moment new_high_score saved", SdkLog.lines);
-        Assert.Equal(0, Ads());
+        Assert.Equal(0, Play.Interstitials());
         // 3 from the first run's new best of 1 and 3 from this one
         Die(0);
-        Assert.Equal(1, Ads());
+        Assert.Equal(1, Play.Interstitials());
     }
 
     [Fact]
@@ -179,9 +174,9 @@ public class GameRuleTests
         Assert.True(Die(10));
         Play.Run("wait 5");
         Assert.Equal(6, UIManager.Instance.currentPageIndex);
-        Assert.Equal(0, Ads());
+        Assert.Equal(0, Play.Interstitials());
         Die(0);
-        Assert.Equal(1, Ads());
+        Assert.Equal(1, Play.Interstitials());
     }
     #endregion
 

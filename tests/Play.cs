@@ -71,6 +71,14 @@ static class Play
     }
 
     /// <summary>
+    /// Interstitials the ads stand-in showed since its log was last cleared.
+    /// </summary>
+    public static int Interstitials()
+    {
+        return SdkLog.lines.Count(l => l.Contains("interstitial") && l.Contains("shown"));
+    }
+
+    /// <summary>
     /// The ball of the current player.
     /// </summary>
     public static BasePlayer Ball { get { return GameManager.Instance.playerManager.currentPlayer; } }

@@ -161,11 +161,6 @@ public class RewardCardTests
         Assert.True(buy.interactable);
         Assert.Single(GameManager.Instance.userData.characters);
     }
-    static int Interstitials()
-    {
-        return SdkLog.lines.Count(l => l.Contains("interstitial") && l.Contains("shown"));
-    }
-
     [Fact]
     public void InterstitialsShowWhenTheCountersAllowNotTwiceInARowNorWithAdsRemoved()
     {
@@ -175,15 +170,15 @@ public class RewardCardTests
         // Runs of 11 s pass the 10 s interstitial timer
         Play.StartEndless();
         Play.Run("tap", "wait 11", "hit obstacle", "wait 2");
-        Assert.Equal(1, Interstitials());
+        Assert.Equal(1, Play.Interstitials());
         Assert.False(music.mute);
         Play.Run("click GameOverPage OnRefreshButton", "tap", "wait 11", "hit obstacle", "wait 2");
-        Assert.Equal(1, Interstitials());
+        Assert.Equal(1, Play.Interstitials());
         Play.Run("click GameOverPage OnRefreshButton", "tap", "wait 11", "hit obstacle", "wait 2");
-        Assert.Equal(2, Interstitials());
+        Assert.Equal(2, Play.Interstitials());
         Play.Run("click GameManager RemoveAds");
         Lose(4);
-        Assert.Equal(2, Interstitials());
+        Assert.Equal(2, Play.Interstitials());
     }
 
     [Fact]
@@ -205,7 +200,7 @@ public class RewardCardTests
         Assert.Equal(2, PlayerPrefs.GetInt("TotalLogin"));
         Play.Run("click InGamePage OnResumeGame", "hit obstacle", "wait 2");
         Lose(1);
-        Assert.Equal(1, Interstitials());
+        Assert.Equal(1, Play.Interstitials());
         Play.Run("pause", "resume", "wait 0.2");
         Assert.Equal(2, GameManager.Instance.userData.TotalLogin);
         Play.Run("pause", "resume");
@@ -225,7 +220,7 @@ public class RewardCardTests
         Assert.Equal("Music/Track3", music.clip.name);
         Assert.Equal(0f, Play.Named(audio, "Star").GetComponent<AudioSource>().volume);
         Lose(2);
-        Assert.True(Interstitials() > 0);
+        Assert.True(Play.Interstitials() > 0);
         Assert.True(music.mute);
         Assert.Equal(0f, Play.Named(audio, "Star").GetComponent<AudioSource>().volume);
 
