@@ -36,13 +36,4 @@ namespace UnityEngine
             max = _max;
         }
     }
-
-    /// <summary>AddComponent adds the required components first, as Unity does.</summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
-    }
 }

@@ -107,13 +107,6 @@ namespace UnityEngine
                 if (_type == typeof(RectTransform) && !(transformRef is RectTransform)) Engine.UseRectTransform(this);
                 return transformRef;
             }
-            foreach (RequireComponent req in _type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
-                }
-            }
             Component c = (Component)Activator.CreateInstance(_type, true);
             Engine.Attach(this, c);
             Engine.Added(c);
