@@ -75,7 +75,6 @@ public class EndlessRunTests
     public void DeathShowsTheRunOnTheGameOverPageAndSavesTheBest()
     {
         string data = Play.Start();
-        SdkLog.lines.Clear();
         Play.StartEndless();
         Play.Run("enter Star", "hit obstacle");
         Assert.True(Sound("Die").isPlaying);

@@ -20,7 +20,6 @@ public class GameRuleTests
         Game.userData.MaxScore = _best;
         Game.userData.TotalLogin = _logins;
         Play.Start(data);
-        SdkLog.lines.Clear();
         return data;
     }
 
@@ -130,7 +129,6 @@ public class GameRuleTests
     public void InterstitialTimerRunsOnlyInGame()
     {
         Play.Start();
-        SdkLog.lines.Clear();
         // 11 s on the home page, then on the game over page; the counter stays under six
         Play.Run("click UIManager ChangePage 0", "wait 11", "click UIManager ChangePage 2");
         Extreme();
@@ -143,7 +141,6 @@ public class GameRuleTests
     public void NewSessionRestartsTheInterstitialCounter()
     {
         Play.Start();
-        SdkLog.lines.Clear();
         Die(0);
         Play.Run("pause", "resume");
         Die(0);
@@ -156,7 +153,6 @@ public class GameRuleTests
     public void NewBestAboveFiveLeavesTheInterstitialCounterAlone()
     {
         Play.Start();
-        SdkLog.lines.Clear();
         Die(1);
         Die(10);
         Assert.Contains("[kiip] moment new_high_score saved", SdkLog.lines);
@@ -185,7 +181,6 @@ public class GameRuleTests
     public void BestScoreOnlyRisesAndLeavesOutTheCoinMultiplier()
     {
         string data = Play.Start();
-        SdkLog.lines.Clear();
         // One star counts 2 coins and a score of 1
         Play.Run("click GameManager SetCoinModifier 2");
         Die(1);

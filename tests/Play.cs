@@ -23,12 +23,14 @@ static class Play
     }
 
     /// <summary>
-    /// Starts the game on the data folder (a new player's when none is given) and returns it.
+    /// Starts the game on the data folder (a new player's when none is given) and returns it;
+    /// the stand-ins' log then holds only what happens after start-up.
     /// </summary>
     public static string Start(string _data = null)
     {
         _data = _data ?? NewData();
         SceneBuilder.Build(_data);
+        SdkLog.lines.Clear();
         return _data;
     }
 

@@ -165,7 +165,6 @@ public class RewardCardTests
     public void InterstitialsShowWhenTheCountersAllowNotTwiceInARowNorWithAdsRemoved()
     {
         Play.Start();
-        SdkLog.lines.Clear();
         AudioSource music = Play.Named(Get<AudioManager>(), "BackMusic").GetComponent<AudioSource>();
         // Runs of 11 s pass the 10 s interstitial timer
         Play.StartEndless();
@@ -185,7 +184,6 @@ public class RewardCardTests
     public void PauseStopsTimeAndComingBackStartsASessionUnlessFromAnAd()
     {
         Play.Start();
-        SdkLog.lines.Clear();
         Play.StartEndless();
         Play.Run("tap", "tap", "click InGamePage OnPauseGame");
         Transform ball = GameManager.Instance.playerManager.currentPlayer.transform;

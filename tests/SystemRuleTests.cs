@@ -125,7 +125,6 @@ public class SystemRuleTests
     public void AdsStartedOfflineRetrySilentlyAndStartOnceTheNetworkIsBack()
     {
         Play.Start();
-        SdkLog.lines.Clear();
         Play.Run("offline", "wait 6");
         Assert.DoesNotContain(SdkLog.lines, l => l.Contains("initialised"));
         Assert.False(InfoOpen);
