@@ -17,9 +17,6 @@ public class UIManager : MonoBehaviour
 
 	// No page is shown before the first ChangePage.
 	public int currentPageIndex = -1;
-
-	// Pages left by ChangePage, the last one first back.
-	private List<int> history = new List<int>();
 	#endregion
 
 	#region POPUPS
@@ -65,25 +62,6 @@ public class UIManager : MonoBehaviour
 	{
 		if (currentPageIndex >= 0)
 		{
-			history.Add(currentPageIndex);
-		}
-		ShowPage(_index);
-	}
-
-	/// <summary>
-	/// Goes back to the page shown before the current one.
-	/// </summary>
-	public void BackPage()
-	{
-		int index = history[history.Count - 1];
-		history.RemoveAt(history.Count - 1);
-		ShowPage(index);
-	}
-
-	private void ShowPage(int _index)
-	{
-		if (currentPageIndex >= 0)
-		{
 			AbstractMenuPage current = pages[currentPageIndex].GetComponent<AbstractMenuPage>();
 			if (current != null)
 			{
@@ -110,6 +88,14 @@ public class UIManager : MonoBehaviour
 		{
 			GameManager.Instance.playerManager.AttachVisualFromMainPage(GameManager.Instance.MainEndlessLevel);
 		}
+	}
+
+	/// <summary>
+	/// The Home buttons' way back: shows the home page.
+	/// </summary>
+	public void BackPage()
+	{
+		ChangePage(Page.Home);
 	}
 	#endregion
 

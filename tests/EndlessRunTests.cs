@@ -146,10 +146,10 @@ public class EndlessRunTests
         Assert.Equal(4, UIManager.Instance.currentPageIndex);
         Assert.Contains("[ads] banner banner-unit hidden", SdkLog.lines);
         Assert.False(blur.enabled);
-        Play.Run("click UIManager BackPage", "click GameOverPage OnCharacterPage");
+        Play.Run("click UIManager ChangePage 6", "click GameOverPage OnCharacterPage");
         Assert.Equal(4, UIManager.Instance.currentPageIndex);
 
-        Play.Run("click UIManager BackPage", "click GameOverPage OnRefreshButton", "tap", "wait 0.3");
+        Play.Run("click UIManager ChangePage 6", "click GameOverPage OnRefreshButton", "tap", "wait 0.3");
         Assert.Equal(1, UIManager.Instance.currentPageIndex);
         Assert.False(PlayerManager.isPlayerDead);
         Assert.Equal("0", Text(1, "uiScore"));

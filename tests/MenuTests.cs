@@ -48,7 +48,7 @@ public class MenuTests
         Assert.Equal("2/2", Txt("CharacterSelectPage.characterIndexText"));
         Play.Run("click CharacterSelectPage OnPlayBtn", "click UIManager ChangePage 4", "click CharacterSelectPage OnAllButton", "wait 1");
         Assert.Equal("1/6", Txt("CharacterSelectPage.characterIndexText"));
-        Play.Run("click UIManager BackPage");
+        Play.Run("click CharacterSelectPage OnHomePage");
         Assert.Equal(0, PageIndex);
         Play.Start(data);
         Assert.Equal(1, GameManager.Instance.userData.CurrentCharacter);
@@ -69,7 +69,7 @@ public class MenuTests
         int won = GameManager.Instance.userData.characters.Find(c => c != 0);
         Assert.NotEqual(2, won);
         Assert.Equal(GameManager.Instance.playerManager.playerSkins[won].name, Txt("WinAPrizePage.characterName"));
-        Play.Run("click UIManager BackPage");
+        Play.Run("click UIManager ChangePage 6");
         Assert.False(On("GOWinAPrizeLabel"));
         Play.Start(data);
         Assert.Contains(won, GameManager.Instance.userData.characters);
@@ -134,6 +134,8 @@ public class MenuTests
         Assert.True(On("GOFreeGiftLabel"));
         Play.Run("click UIManager ChangePage 2", "click LevelSelectorExtreme#11 OnPlay", "wait 0.5", "enter Finish", "wait 1", "click WinPage OnContinueButton");
         Assert.Equal(11, PageIndex);
+        Play.Run("click CreditModePage HomeButton");
+        Assert.Equal(0, PageIndex);
     }
 
     [Fact]
