@@ -113,6 +113,7 @@ public class InGamePage : AbstractMenuPage
 		best.gameObject.SetActive(false);
 		didShowNewBest = false;
 		perfect.gameObject.SetActive(false);
+		noMoreTaps.SetActive(false);
 		if (tutorialFirstTime && GameManager.Instance.fromTutorial)
 		{
 			tutorialFirstTime = false;
@@ -139,6 +140,7 @@ public class InGamePage : AbstractMenuPage
 		{
 			EventManager.Instance.onUnderpass += ActivateReversePass;
 			EventManager.Instance.onThreePointLimitCantJump += CantJump;
+			EventManager.Instance.onThreeTimeLimit += CanJump;
 		}
 		if (GameManager.Instance.currentLevel.currentGameplay == PlayerType.WallToWall)
 		{
@@ -163,9 +165,11 @@ public class InGamePage : AbstractMenuPage
 		noMoreTaps.SetActive(value: true);
 	}
 
-	private void CanJump(bool _canJump)
+	// Joined to onThreeTimeLimit, whose bool says the ball is inside the zone: leaving it hides
+	// the sign.
+	private void CanJump(bool _isInside)
 	{
-		if (_canJump)
+		if (!_isInside)
 		{
 			noMoreTaps.SetActive(value: false);
 		}
@@ -196,6 +200,7 @@ public class InGamePage : AbstractMenuPage
 		{
 			EventManager.Instance.onUnderpass -= ActivateReversePass;
 			EventManager.Instance.onThreePointLimitCantJump -= CantJump;
+			EventManager.Instance.onThreeTimeLimit -= CanJump;
 		}
 		Debug.Log(GameManager.Instance.currentLevel.currentGameplay);
 		if (GameManager.Instance.currentLevel.currentGameplay == PlayerType.WallToWall)

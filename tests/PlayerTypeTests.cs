@@ -217,11 +217,16 @@ public class PlayerTypeTests
 
         Play.Run("exit ThreePointLimit", "tap", "enter Hoop");
         Assert.True(GameManager.Instance.LevelCollectCoins > 0);
+        Assert.False(noMoreTaps.activeSelf);
 
-        Play.Run("enter ThreePointLimit", "stay ThreePointLimit 4.9");
+        Play.Run("enter ThreePointLimit", "tap", "stay ThreePointLimit 4.9");
         Assert.False(PlayerManager.isPlayerDead);
         Play.Run("stay ThreePointLimit 0.2");
-        Assert.True(PlayerManager.isPlayerDead);
+        Assert.True(PlayerManager.isPlayerDead && noMoreTaps.activeSelf);
+        Play.Run("wait 6");
+        Assert.Equal(6, UIManager.Instance.currentPageIndex);
+        PlayLevel(1, false);
+        Assert.False(noMoreTaps.activeSelf);
     }
 
     [Fact]
