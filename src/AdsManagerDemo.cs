@@ -365,7 +365,7 @@ public class AdsManagerDemo : MonoBehaviour {
 
 	public void ShowAdmobBanner()
 	{
-		if (GameManager.Instance.AdsRemoved == false)
+		if (GameManager.Instance.AdsRemoved == false && bannerView != null)
 		{
 			bannerView.Show();
 		}

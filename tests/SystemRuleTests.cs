@@ -131,6 +131,17 @@ public class SystemRuleTests
         Play.Run("online", "wait 5");
         Assert.Single(SdkLog.lines, l => l.Contains("mobile ads initialised"));
     }
+
+    [Fact]
+    public void AGameOverStartedOfflineCountsTheGameWithNoBannerYet()
+    {
+        Play.Start();
+        Play.Run("offline");
+        Play.StartEndless();
+        Play.Run("tap", "hit obstacle", "wait 2");
+        Assert.Equal(6, UIManager.Instance.currentPageIndex);
+        Assert.Equal(2, User.TotalGamesPlayed);
+    }
     #endregion
 
     #region Player manager
