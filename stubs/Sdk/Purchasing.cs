@@ -57,7 +57,7 @@ namespace UnityEngine.Purchasing
 		/// <summary>
 		/// For tests only: the store reports this button's product as paid, at once.
 		/// </summary>
-		public void TestCompletePurchase()
+		internal void TestCompletePurchase()
 		{
 			SdkLog.Write("[billing] " + productId + " paid (test)");
 			onPurchaseComplete.Invoke(new Product(new ProductDefinition(productId, productId)));
