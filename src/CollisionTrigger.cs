@@ -105,7 +105,7 @@ public class CollisionTrigger : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D _other)
     {
         // Sounds and the events in this block are skipped when the user muted audio or no
-        // GameManager exists.
+        // GameManager exists; a wall hit is then handled further down.
         if(GameManager.Instance != null && !GameManager.Instance.audioManager.IsSoundStopedByUser)
         {
             if (_other.collider.tag == "Rim")
@@ -166,24 +166,26 @@ public class CollisionTrigger : MonoBehaviour
                 EventManager.Instance.SendPlayerDeathEvent();
                 if(GameManager.Instance != null)
                 {
-                    // deathLayer is read right after this assignment, so a missing GameManager or
-                    // an obstacle without a LayerPrefab parent fails at the next line.
                     GameManager.Instance.deathLayer = _other.collider.gameObject.GetComponentInParent<LayerPrefab>();
                 }
                 
-                EventManager.Instance.SendPlayerDeathEventA( GameManager.Instance.deathLayer.name );
+                EventManager.Instance.SendPlayerDeathEventA( GameManager.Instance != null && GameManager.Instance.deathLayer != null ? GameManager.Instance.deathLayer.name : null );
             }
             
         }
 
-        // Outside scene 0 a wall hit is handled a second time with a 0.5 s window; both blocks
-        // share timeLastHitWall, so whichever runs first stamps the time.
-        if(SceneManager.GetActiveScene().buildIndex != 0)
+        // Outside scene 0, or when the block above was skipped, a wall hit is handled here with a
+        // 0.5 s window; both blocks share timeLastHitWall, so whichever runs first stamps the time.
+        // The sound plays here only when no GameManager tells whether the user muted it.
+        if(SceneManager.GetActiveScene().buildIndex != 0 || GameManager.Instance == null || GameManager.Instance.audioManager.IsSoundStopedByUser)
         {
             if(_other.collider.tag == "Wall")
             {
-                audioSource.clip = platformSound;
-                audioSource.Play();
+                if (GameManager.Instance == null)
+                {
+                    audioSource.clip = platformSound;
+                    audioSource.Play();
+                }
 
                 float currentTime = Time.realtimeSinceStartup;
                 if (timeLastHitWall == 0 || (currentTime - timeLastHitWall) > 0.5f)
@@ -216,7 +218,7 @@ public class CollisionTrigger : MonoBehaviour
                 }
             }
         }
-        if (_other.tag == "ThreePointLimit" && GameManager.Instance.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
+        if (_other.tag == "ThreePointLimit" && (SceneManager.GetActiveScene().buildIndex == 0 ? GameManager.Instance.currentLevel : LevelLoaderManager.currentLevel).currentGameplay == PlayerType.ThreePointLimit)
         {
             // Adds the physics step per stay callback; this total is compared against
             // GameManager.deathTime.

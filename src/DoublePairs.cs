@@ -93,7 +93,7 @@ public class DoublePairs : BasePlayer
 
     public override void UnregisterToEvents()
     {
-        // Only death is unsubscribed; the finish handler stays registered.
         EventManager.Instance.onPlayerDeath -= OnPlayerDeath;
+        EventManager.Instance.onFinishLevel -= OnFinishLevel;
     }
 }

@@ -115,5 +115,6 @@ public class Egyptian : BasePlayer
     public override void UnregisterToEvents()
     {
         EventManager.Instance.onPlayerDeath -= OnPlayerDeath;
+        EventManager.Instance.onFinishLevel -= OnFinishLevel;
     }
 }

@@ -112,5 +112,6 @@ public class FlipFlopPlayer : BasePlayer
     public override void UnregisterToEvents()
     {
         EventManager.Instance.onPlayerDeath -= OnPlayerDeath;
+        EventManager.Instance.onFinishLevel -= OnFinishLevel;
     }
 }

@@ -72,6 +72,7 @@ public class GameManager : MonoBehaviour {
     #region REGION FIELDS
     private int totalCoins;                             // Obtained Coins
     private int levelCollectCoins;                      // The points collected on one level
+    private int levelSavedCoins;                        // The points of this level already added to the total
     private int bestScore;                              // The best score achieved
     private int nextTreshold;							// Next check Point
     [SerializeField] private string levelsForKiip;                      // levels for kiip, comma separated. Extreme levels start with "e"
@@ -89,6 +90,7 @@ public class GameManager : MonoBehaviour {
 			instance = this;
 		else {
 			Destroy (this.gameObject);
+			return;
 		}
 		// DATA BASE
         userData = new UserData(endlessListNames);
@@ -245,6 +247,7 @@ public class GameManager : MonoBehaviour {
             levelLoader.LoadLevel(_levelInfo.level, _levelInfo.topToBottom, 0, true, null);
 		}
         levelCollectCoins = 0;
+        levelSavedCoins = 0;
         currentLevel = _levelInfo;
     }
     /// <summary>
@@ -259,7 +262,8 @@ public class GameManager : MonoBehaviour {
 		// Analytics for level
 		CheckFinishLevel();
 		// SAVE COINS
-		totalCoins += levelCollectCoins;
+		totalCoins += levelCollectCoins - levelSavedCoins;
+		levelSavedCoins = levelCollectCoins;
 		userData.TotalCoins = totalCoins;
 		// Endless or level specific actions
         if (!fromTutorial)
@@ -298,7 +302,8 @@ public class GameManager : MonoBehaviour {
 	}
 	void OnPlayerDead () {
 		// Save Points
-		totalCoins += levelCollectCoins;
+		totalCoins += levelCollectCoins - levelSavedCoins;
+		levelSavedCoins = levelCollectCoins;
 		userData.TotalCoins = totalCoins;
         // The one-second delay lets the death animation play before the continue popup or game
         // over appears.
@@ -413,7 +418,7 @@ public class GameManager : MonoBehaviour {
 			}
 			Debug.Log("Check false");
 			return false;
-		} else if (ActualScore >= currentLevel.BestScore && ActualScore > secondCheckPointThreshold) {
+		} else if (ActualScore >= currentLevel.BestScore && ActualScore >= secondCheckPointThreshold) {
 			chance = Random.Range(0, 100);
 			Debug.Log("Second chance: " + chance);
 			if (0 < chance && chance <= secondPercentChance) {
@@ -555,9 +560,7 @@ public class GameManager : MonoBehaviour {
 			} else {
 // Reset login flag
 				PlaysLost = 0;
-				// Going through the setter also increments userData.TotalGamesPlayed. Resetting to
-				// 0 therefore still adds one to the saved total.
-				PlayedGames = 0;
+				playedGames = 0;
 				PlaysWon = 0;
 				userData.TotalLogin++;
 				// Reset ad timer

@@ -101,8 +101,10 @@ public class PlayerManager : MonoBehaviour {
         isPlayerDead = true;
         EventManager.Instance.SendPlayerCreatedEvent(this);
         EventManager.Instance.SendChangeSkin(playerSkins[currentSkin]);
-        // Reads GameManager without the null check used above, so this needs GameManager to exist.
-        currentPlayerType = GameManager.Instance.userData.CurrentPlayerType;
+        if (GameManager.Instance != null)
+        {
+            currentPlayerType = GameManager.Instance.userData.CurrentPlayerType;
+        }
 	}
 
     #endregion

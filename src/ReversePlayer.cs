@@ -10,9 +10,9 @@ public class ReversePlayer : BasePlayer {
     private bool isPlayerDead;
 
     /// <summary>
-    /// Input is read in FixedUpdate, so a touch that begins between physics steps can be missed.
+    /// Input is read once a frame, as the other types read it.
     /// </summary>
-    private void FixedUpdate()
+    private void Update()
     {
         if (isPlayerDead == false)
         {

@@ -62,14 +62,14 @@ public class SpinAround : BasePlayer
 
     private void ClockRotate()
     {
-        // Holding rotates clockwise at releaseSpinSpeed; releasing rotates anticlockwise at
-        // holdSpinSpeed.
-        rb.MoveRotation(rb.rotation - (releaseSpinSpeed) * Time.fixedDeltaTime);
+        // Holding rotates clockwise at holdSpinSpeed; releasing rotates anticlockwise at
+        // releaseSpinSpeed.
+        rb.MoveRotation(rb.rotation - (holdSpinSpeed) * Time.fixedDeltaTime);
     }
 
     private void AntiClockRotate()
     {
-        rb.MoveRotation(rb.rotation + (holdSpinSpeed) * Time.fixedDeltaTime);
+        rb.MoveRotation(rb.rotation + (releaseSpinSpeed) * Time.fixedDeltaTime);
     }
 
     private void CheckInputPC()

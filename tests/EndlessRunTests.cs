@@ -122,6 +122,8 @@ public class EndlessRunTests
         Play.Run("hit obstacle", "wait 1.1");
         Assert.Equal(6, UIManager.Instance.currentPageIndex);
         Assert.Equal("12", Text(6, "currentScore"));
+        // The run's coins are added to the balance once
+        Assert.Equal(12, GameManager.Instance.TotalCoins);
     }
 
     [Fact]

@@ -88,7 +88,7 @@ public class GameRuleTests
     }
 
     [Fact]
-    public void RandomContinueNeedsAScoreFromTwoToNineOrAboveTenAndAtLeastTheLevelBest()
+    public void RandomContinueNeedsAScoreFromTwoToNineOrFromTenAndAtLeastTheLevelBest()
     {
         // With the engine's fixed seed, the draws of both runs of 2 fall within the 80 in 100
         Play.Start();
@@ -154,7 +154,9 @@ public class GameRuleTests
     {
         Play.Start();
         Die(1);
-        Die(10);
+        // A best of 10 is offered a continue; the continued run's game over saves the moment
+        Assert.True(Die(10));
+        Play.Run("click ContinueCheckPopup ShowAd", "wait 0.5", "click ContinueCheckPopup OnTap", "hit obstacle", "wait 1.1");
         Assert.Contains("[kiip] moment new_high_score saved", SdkLog.lines);
         Assert.Equal(0, Play.Interstitials());
         // 3 from the first run's new best of 1 and 3 from this one

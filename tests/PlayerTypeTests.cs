@@ -113,10 +113,14 @@ public class PlayerTypeTests
         CameraFollow2D cam = GameManager.Instance.playerManager.cameraFollow;
         Assert.Equal(3f, cam.upperBorder.localPosition.y);
         Assert.Equal(-2f, cam.lowwerBorder.localPosition.y);
-        Play.Run("wait 1");
-        Assert.True(Speed.y > 0f);
-        Play.Run("tap");
-        Assert.True(Speed.y < 0f);
+        // Taps on every frame of the six that a physics step may skip
+        for (int i = 0; i < 6; i++)
+        {
+            Play.Run("wait 1.05");
+            Assert.True(Speed.y > 0f);
+            Play.Run("tap");
+            Assert.True(Speed.y < 0f);
+        }
 
         Play.Run("click UIManager ChangePage 2", "click LevelSelectorExtreme#1 OnPlay");
         Assert.Equal(2f, cam.upperBorder.localPosition.y);
@@ -202,6 +206,11 @@ public class PlayerTypeTests
         Play.Run("hit Wall", "tap");
         Assert.True(Speed.x > 0f);
         Assert.Equal(0f, arrow.eulerAngles.z % 360f, 2);
+
+        // Muted sound leaves the wall's turn in place
+        Play.Run("click SoundPopup MuteSound", "wait 1", "hit Wall", "tap");
+        Assert.True(Speed.x < 0f);
+        Assert.Equal(180f, arrow.eulerAngles.z, 2);
     }
 
     [Fact]

@@ -80,8 +80,31 @@ public class SystemRuleTests
         Assert.Equal(10, User.LastTimeFreeGift);
         Assert.False(User.FisrtTimeInDoubleTap);
         Assert.Equal(2, User.TotalLogin);
-        // The new session's reset of the played games counts one more
-        Assert.Equal(games + 1, User.TotalGamesPlayed);
+        // A new session counts no game
+        Assert.Equal(games, User.TotalGamesPlayed);
+    }
+
+    [Fact]
+    public void ASecondGameManagerGoesAndLeavesTheSavedCoinsToTheFirst()
+    {
+        string data = Play.Start();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        GameManager.Instance.AddFreeStars(125);
+        Play.StartEndless();
+        Play.Run("enter Star", "hit obstacle", "wait 2");
+        Play.Start(data);
+        Assert.Equal(126, GameManager.Instance.TotalCoins);
+    }
+
+    [Fact]
+    public void AnObstacleOutsideALayerStillReportsTheDeath()
+    {
+        Play.Start();
+        Play.Run("click UIManager ChangePage 0", "click UIManager ChangePage 2", "click LevelSelectorExtreme#1 OnPlay");
+        GameObject obstacle = new GameObject("obstacle");
+        obstacle.tag = "obstacle";
+        Play.Ball.SendMessage("OnCollisionEnter2D", new Collision2D(obstacle.AddComponent<BoxCollider2D>()), SendMessageOptions.DontRequireReceiver);
+        Assert.Contains(SdkLog.lines, l => l.StartsWith("[analytics] norsatra.PlayerDeath"));
     }
 
     [Fact]
@@ -140,7 +163,7 @@ public class SystemRuleTests
         Play.StartEndless();
         Play.Run("tap", "hit obstacle", "wait 2");
         Assert.Equal(6, UIManager.Instance.currentPageIndex);
-        Assert.Equal(2, User.TotalGamesPlayed);
+        Assert.Equal(1, User.TotalGamesPlayed);
     }
     #endregion
 
@@ -183,6 +206,9 @@ public class SystemRuleTests
         // The player in play stops where it died
         Assert.Equal(Vector2.zero, Play.Ball.rb.velocity);
         Assert.Equal(0f, Play.Ball.rb.gravityScale);
+        // Nor the finish: each player switched out leaves it
+        foreach (int level in new[] { 6, 7, 8, 1 }) Play.Run("click UIManager ChangePage 2", "click LevelSelectorExtreme#" + level + " OnPlay");
+        Assert.DoesNotContain(EventManager.Instance.onFinishLevel.GetInvocationList(), d => d.Target is BasePlayer && d.Target != Play.Ball);
     }
     #endregion
 

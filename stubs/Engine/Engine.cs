@@ -107,6 +107,8 @@ namespace UnityEngine
         /// <summary>One frame of 1/60 s unscaled time.</summary>
         public static void Step()
         {
+            // What was destroyed between frames (a host command) is gone before this frame's Starts
+            RunDestroys();
             Time.BeginFrame();
             Input.BeginFrame();
             RunStarts();
