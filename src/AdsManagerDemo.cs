@@ -213,8 +213,7 @@ public class AdsManagerDemo : MonoBehaviour {
 		{
 			rewardClosed = false;
 
-			// Closed without a reward. If the ping fails, the player is still rewarded, and
-			// didReward is set so the reward block below also runs.
+			// Closed without a reward. If the ping fails, the player is still rewarded there, once.
 			if (!didReward)
 			{
 				GameManager.Instance.network.SilentPingService(() =>
@@ -243,7 +242,6 @@ public class AdsManagerDemo : MonoBehaviour {
 					callback = null;
 
 					RequestRewardBasedVideo();
-					didReward = true;
 
 					Debug.Log("Video cancel without net");
 				});
@@ -257,8 +255,7 @@ public class AdsManagerDemo : MonoBehaviour {
 			GameManager.Instance.audioManager.UnmuteAll();
 
 			EventManager.Instance.SendOnAdsRewarded();
-			// callback may already be null here, for example when the offline branch above has run
-			// it first.
+			// callback may be null here, for example when no caller asked for this video.
 			if (callback != null)
 			{
 				callback();
@@ -594,6 +591,8 @@ public class AdsManagerDemo : MonoBehaviour {
 		}
 		else
 		{
+			// An earlier failure is cleared first, so only this request's own failure reports it.
+			videoFailed = false;
 			RequestRewardBasedVideo();
 
 			// Marks a pending fetch so that the next load in Update closes the popup and shows the

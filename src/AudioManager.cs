@@ -28,9 +28,9 @@ public class AudioManager : MonoBehaviour {
 
     // Anwake is using for give priority for AudioMenager class
     void Awake() {
-        // These subscriptions are never removed here, so the hub keeps a reference to this
-        // component after it is destroyed. Subscribing in Awake runs before any Start, so events
-        // fired during start-up are already heard.
+        // OnDestroy removes these subscriptions, so the hub keeps no reference to this component
+        // after it is destroyed. Subscribing in Awake runs before any Start, so events fired
+        // during start-up are already heard.
         EventManager.Instance.onPlayerDeath += PlayerDeath;
         EventManager.Instance.onPlayerCoin += PlayerScored;
         EventManager.Instance.onPlayerJump += PlayerJump;
@@ -38,6 +38,13 @@ public class AudioManager : MonoBehaviour {
         // Starts as true so IsSoundPlaying reports sound on until InitAudioManager applies the
         // saved setting.
         isSoundPlaying = true;
+    }
+
+    void OnDestroy() {
+        EventManager.Instance.onPlayerDeath -= PlayerDeath;
+        EventManager.Instance.onPlayerCoin -= PlayerScored;
+        EventManager.Instance.onPlayerJump -= PlayerJump;
+        EventManager.Instance.onChainHit -= PlayChainSound;
     }
 
     #endregion

@@ -67,14 +67,16 @@ public class CameraFollow2D : MonoBehaviour {
     public void StartBlur() {
         blur.enabled = true;
         currentTime = 0;
-        // Stopping the coroutine by its string name first means a repeated call restarts the fade
-        // rather than running two at once.
+        // Stopping both fades by their string names first means a repeated call restarts the fade
+        // rather than running two at once, and a running fade-out cannot disable the new blur.
+        StopCoroutine("StopBlurCoroutine");
         StopCoroutine("StartBlurCoroutine");
         StartCoroutine("StartBlurCoroutine");   
     }
 
     public void StopBlur() {
         currentTime = 0;
+        StopCoroutine("StartBlurCoroutine");
         StopCoroutine("StopBlurCoroutine");
         StartCoroutine("StopBlurCoroutine");
     }   
@@ -87,9 +89,8 @@ public class CameraFollow2D : MonoBehaviour {
         
         while (currentTime < blurStartTime) {
             currentTime += Time.deltaTime;
-            // Lerp clamps t to the range 0 to 1, so the blur reaches its maximum after about one
-            // second whatever blurStartTime is.
-            blur.blurSize = Mathf.Lerp(0, blurMaxValue, currentTime);
+            // The elapsed share of blurStartTime, so the blur reaches its maximum as the fade ends.
+            blur.blurSize = Mathf.Lerp(0, blurMaxValue, currentTime / blurStartTime);
             yield return null;
         }
 
@@ -101,9 +102,8 @@ public class CameraFollow2D : MonoBehaviour {
     private IEnumerator StopBlurCoroutine() {
         while (currentTime < blurCloseTime) {
             currentTime += Time.deltaTime;
-            // This also reaches 0 after about one second. If blurCloseTime is 1 second or less,
-            // the component may be disabled before the blur is fully cleared.
-            blur.blurSize = Mathf.Lerp(blurMaxValue, 0, currentTime);
+            // This reaches 0 as blurCloseTime ends, just before the component is disabled.
+            blur.blurSize = Mathf.Lerp(blurMaxValue, 0, currentTime / blurCloseTime);
             yield return null;
         }
 

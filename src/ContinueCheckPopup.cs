@@ -101,6 +101,7 @@ public class ContinueCheckPopup : MenuPopup
 
     public void ClosePopup() {
         timerStarted = false;
+        EventManager.Instance.onAdsRewarded -= OnAdsRewarded;
         Close();
     }
 

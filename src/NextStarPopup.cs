@@ -60,6 +60,8 @@ public class NextStarPopup : MenuPopup {
 				thridStar.SetActive(true);
 			break;
 			default:
+				nextScoreText.gameObject.SetActive(true);
+				thirdStarContainer.SetActive(false);
 				oneStar.SetActive(false);
 				
 				secondStar.SetActive(false);

@@ -34,8 +34,8 @@ public class NotificationPopup : MenuPopup
 	{
 		if(container.activeSelf){
 			remainingTime = GameManager.Instance.userData.OpenGiftTimer.Subtract(UnbiasedTime.Instance.Now());
-			if(remainingTime.Seconds>=0){
-				uiTimeLeft.text = string.Format("{0:D2}:{1:D2}:{2:D2}", remainingTime.Hours, remainingTime.Minutes, remainingTime.Seconds);
+			if(remainingTime.Ticks>=0){
+				uiTimeLeft.text = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)remainingTime.TotalHours, remainingTime.Minutes, remainingTime.Seconds);
 			}
 			if(clicked && Time.time >= timer)
 			{

@@ -13,15 +13,26 @@ public class PerlinShake : MonoBehaviour
 	[SerializeField] public float speed = 1.0f; // 1-3 seems nice
 	[SerializeField] public float magnitude = 0.1f; // this is a usual value
 
+	private Vector3 originalCamPos; // where the camera rests while a shake runs
+	private bool shaking;
+
 	void Start()
 	{
 		EventManager.Instance.onPlayerDeath += PlayShake;
 	}
 
+	void OnDestroy()
+	{
+		EventManager.Instance.onPlayerDeath -= PlayShake;
+	}
+
 	public void PlayShake() {
-        // A new shake cancels one in progress, so two shakes never write the camera position at
-        // once.
+        // A new shake cancels one in progress and puts the camera back where it rested, so two
+        // shakes never write the camera position at once and the new one starts from there.
         StopAllCoroutines();
+        if (shaking) {
+            Camera.main.transform.position = originalCamPos;
+        }
         StartCoroutine("Shake");
 	}
 
@@ -37,7 +48,8 @@ public class PerlinShake : MonoBehaviour
 	{
 		float elapsed = 0f;
 
-		Vector3 originalCamPos = Camera.main.transform.position;
+		originalCamPos = Camera.main.transform.position;
+		shaking = true;
 		// A random offset along the noise axis makes each shake follow a different path.
 		float randomStart = UnityEngine.Random.Range(-1000.0f, 1000.0f);
 
@@ -55,12 +67,12 @@ public class PerlinShake : MonoBehaviour
 			x *= magnitude * damper;
 			y *= magnitude * damper;
 
-			// x and y are offsets from zero, not from the original position, so the camera sits
-			// near the origin during the shake; the original position is restored at the end.
-			Camera.main.transform.position = new Vector3(x, y, originalCamPos.z);
+			// x and y are offsets from the original position, which is restored at the end.
+			Camera.main.transform.position = new Vector3(originalCamPos.x + x, originalCamPos.y + y, originalCamPos.z);
 			yield return null;
 		}
 
         Camera.main.transform.position = originalCamPos;
+        shaking = false;
     }
 }

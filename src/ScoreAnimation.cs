@@ -22,7 +22,7 @@ public class ScoreAnimation : MonoBehaviour
     public void IncreaseScore(int _from, int _to)
     {
         if(_from < _to){
-            StopCoroutine("StartIncreaseAnimation");
+            StopAllCoroutines();
             StartCoroutine(StartIncreaseAnimation(_from, _to));
         }
     }

@@ -45,6 +45,12 @@ public class EndlessRunTests
         Play.Run("click SoundPopup MuteSound", "enter Star");
         Assert.Equal("5", Text(1, "uiScore"));
         Assert.Equal(0f, Sound("Star").volume);
+
+        // Destroyed listeners leave the event hub
+        Object.Destroy(GameManager.Instance.audioManager.gameObject);
+        Object.Destroy(Camera.main.gameObject);
+        Play.Run("wait 0.1");
+        Assert.DoesNotContain(EventManager.Instance.onPlayerDeath.GetInvocationList(), d => d.Target is AudioManager || d.Target is PerlinShake);
     }
 
     [Fact]
@@ -69,6 +75,12 @@ public class EndlessRunTests
         float top = Ball.transform.position.y;
         Play.Run("wait 1");
         Assert.True(Ball.transform.position.y < top);
+
+        // A second shake before the first ends still leaves the camera where it rested
+        Play.Run("hit obstacle", "wait 2");
+        Vector3 rest = Camera.main.transform.position;
+        Play.Run("click PerlinShake PlayShake", "wait 0.1", "click PerlinShake PlayShake", "wait 1");
+        Assert.Equal(rest, Camera.main.transform.position);
     }
 
     [Fact]
@@ -130,9 +142,12 @@ public class EndlessRunTests
     public void GameOverButtonsRetryShareShopAndHome()
     {
         Play.Start();
+        SceneBuilder.Set(Camera.main.GetComponent<CameraFollow2D>(), "blurStartTime", 2f);
         Play.StartEndless();
         Play.Run("enter Star", "hit obstacle", "wait 1.1", "wait 1");
         BlurOptimized blur = Camera.main.GetComponent<BlurOptimized>();
+        Assert.InRange(blur.blurSize, 1f, 2f);
+        Play.Run("wait 1");
         Assert.True(blur.enabled && blur.blurSize == 3f);
         Assert.Equal("[ads] banner banner-unit shown", SdkLog.lines.Last());
 
@@ -150,6 +165,8 @@ public class EndlessRunTests
         Assert.False(blur.enabled);
         Play.Run("click UIManager ChangePage 6", "click GameOverPage OnCharacterPage");
         Assert.Equal(4, UIManager.Instance.currentPageIndex);
+        Play.Run("click UIManager ChangePage 6", "wait 2.1");
+        Assert.True(blur.enabled);
 
         Play.Run("click UIManager ChangePage 6", "click GameOverPage OnRefreshButton", "tap", "wait 0.3");
         Assert.Equal(1, UIManager.Instance.currentPageIndex);

@@ -153,6 +153,16 @@ public class SystemRuleTests
         Assert.False(InfoOpen);
         Play.Run("online", "wait 5");
         Assert.Single(SdkLog.lines, l => l.Contains("mobile ads initialised"));
+
+        // A video closed early while offline still rewards, once
+        int rewards = 0;
+        EventManager.Instance.onAdsRewarded += () => rewards++;
+        AdsManagerDemo ads = GameManager.Instance.adsManager;
+        ads.callback = () => { };
+        ads.HandleRewardBasedVideoOpened(null, EventArgs.Empty);
+        ads.HandleRewardBasedVideoClosed(null, EventArgs.Empty);
+        Play.Run("offline", "wait 0.1");
+        Assert.Equal(1, rewards);
     }
 
     [Fact]
