@@ -324,7 +324,7 @@ public class CharacterSelectPage : AbstractMenuPage {
 	public void OnPlayBtn () {
 		GameManager.Instance.audioManager.PlayButtonSound ();
 		GameManager.Instance.SetPlayerSkin (GameManager.Instance.playerManager.playerSkins.IndexOf (skins[currentIndex]));
-		UIManager.Instance.ChangePage (0);
+		UIManager.Instance.ChangePage (Page.Home);
 	}
 
 	public void OnIapBtnPressed () {

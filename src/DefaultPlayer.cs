@@ -157,7 +157,7 @@ public class DefaultPlayer : BasePlayer
         rb.rotation = 0;
 
         // Idle is only entered off page 0, so there a tap acts right away.
-        if (UIManager.Instance.currentPageIndex != 0) 
+        if (UIManager.Instance.currentPageIndex != (int)Page.Home) 
         { 
             inIdleState = true; 
         }         

@@ -70,7 +70,7 @@ public class GOBuyCharacterLabel : GameOverLabel
 		// Equips the character just bought and restarts the current level with it.
 		GameManager.Instance.SetPlayerSkin(charId);
 		EventManager.Instance.SendOnStartGameEvent(GameManager.Instance.currentLevel, false);
-        UIManager.Instance.ChangePage(1);
+        UIManager.Instance.ChangePage(Page.InGame);
 	}
 
     public void OnIapBtnPressed()

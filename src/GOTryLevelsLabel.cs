@@ -21,6 +21,6 @@ public class GOTryLevelsLabel : GameOverLabel
 	{
 		GameManager.Instance.audioManager.PlayButtonSound();
 		base.OnButton();
-		UIManager.Instance.ChangePage(2);
+		UIManager.Instance.ChangePage(Page.Levels);
 	}
 }

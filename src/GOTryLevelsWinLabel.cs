@@ -20,6 +20,6 @@ public class GOTryLevelsWinLabel : GameOverLabel
 	{
 		GameManager.Instance.audioManager.PlayButtonSound();
 		base.OnButton();
-		UIManager.Instance.ChangePage(2);
+		UIManager.Instance.ChangePage(Page.Levels);
 	}
 }

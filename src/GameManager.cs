@@ -437,7 +437,7 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	void Update () {
 		// ADS COUNTER
-		if (UIManager.Instance.currentPageIndex == 1 && !adsManager.isShowing)
+		if (UIManager.Instance.currentPageIndex == (int)Page.InGame && !adsManager.isShowing)
 			interTimeCounter += Time.deltaTime;
 	}
 	[SerializeField] private float interShowSeconds = 10f;

@@ -9,7 +9,7 @@ public class LevelSelectorExtreme : LevelSelectorBase
 		// object.
 		LevelInfo _args = new LevelInfo(world , playerType , PlayerVisual, level, false, true, false, id, 0, topToBottom , OnLevelFinish, OnLevelLose, OnContinue, OnUnlockAction);
 		EventManager.Instance.SendOnStartGameEvent(_args, false);
-		UIManager.Instance.ChangePage(1);
+		UIManager.Instance.ChangePage(Page.InGame);
 
         GameManager.Instance.playerManager.currentPlayer.OnTap();
 	}
@@ -48,7 +48,7 @@ public class LevelSelectorExtreme : LevelSelectorBase
         }
         else
         {
-		    UIManager.Instance.ChangePage(2);
+		    UIManager.Instance.ChangePage(Page.Levels);
         }
 	}
 
@@ -69,6 +69,6 @@ public class LevelSelectorExtreme : LevelSelectorBase
 	{
 		base.OnUnlockAction();
 
-		UIManager.Instance.ChangePage(2);
+		UIManager.Instance.ChangePage(Page.Levels);
 	}
 }

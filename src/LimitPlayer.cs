@@ -137,7 +137,7 @@ public class LimitPlayer : BasePlayer
         rb.gravityScale = 0;
         rb.rotation = 0;
 
-        if (UIManager.Instance.currentPageIndex != 0)
+        if (UIManager.Instance.currentPageIndex != (int)Page.Home)
         {
             inIdleState = true;
         }

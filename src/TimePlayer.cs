@@ -146,7 +146,7 @@ public class TimePlayer : BasePlayer {
         rb.rotation = 0;
 
         // On page 0 idle does not block taps, so tapping there moves the ball straight away.
-        if (UIManager.Instance.currentPageIndex != 0)
+        if (UIManager.Instance.currentPageIndex != (int)Page.Home)
         {
             inIdleState = true;
         }

@@ -110,7 +110,7 @@ public class WallToWall : BasePlayer {
         rb.rotation = 0;
 
         // Taps are only ignored during idle when not on page 0.
-        if (UIManager.Instance.currentPageIndex != 0)
+        if (UIManager.Instance.currentPageIndex != (int)Page.Home)
         {
             inIdleState = true;
         }
