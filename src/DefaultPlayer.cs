@@ -191,13 +191,13 @@ public class DefaultPlayer : BasePlayer
         {
             if (LevelLoaderManager.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
             {
-                EventManager.Instance.onThreeTimeLimit += SetCanJump;
+                EventManager.Instance.onThreePointLimit += SetCanJump;
             }
             
         }
         else if (GameManager.Instance.playerManager.currentPlayerType == PlayerType.ThreePointLimit)
         {
-            EventManager.Instance.onThreeTimeLimit += SetCanJump;
+            EventManager.Instance.onThreePointLimit += SetCanJump;
         }
     }
 
@@ -209,7 +209,7 @@ public class DefaultPlayer : BasePlayer
         // loaded level.
         if(GameManager.Instance.playerManager.currentPlayerType == PlayerType.ThreePointLimit)
         {
-            EventManager.Instance.onThreeTimeLimit -= SetCanJump;
+            EventManager.Instance.onThreePointLimit -= SetCanJump;
         }
     }
 

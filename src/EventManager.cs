@@ -91,7 +91,7 @@ public class EventManager {
     public delegate void OnTimePlayerTime(float _time);
 
     /// <summary>
-    /// Event delegate which is for clearly hit event.
+    /// Event delegate which is for the ball entering or leaving the three point limit zone.
     /// </summary>
     /// <param name="_isInside"></param>
     public delegate void OnThreePointLimit(bool _isInside);
@@ -195,7 +195,7 @@ public class EventManager {
     /// <summary>
     /// Event will be sent to UIManager
     /// </summary>
-    public OnThreePointLimit onThreeTimeLimit;
+    public OnThreePointLimit onThreePointLimit;
     /// <summary>
     /// Event will be sent to UIManager
     /// </summary>
@@ -286,10 +286,10 @@ public class EventManager {
     /// <summary>
     /// Method which will trigger onThreePointLimit event.
     /// </summary>
-    /// <param name="_isInside"> Is clear perfect jump. </param>
+    /// <param name="_isInside"> Is the ball inside the zone. </param>
     public void SendOnThreePointLimit(bool _isInside) {
-        if (onThreeTimeLimit != null) {
-            onThreeTimeLimit(_isInside);
+        if (onThreePointLimit != null) {
+            onThreePointLimit(_isInside);
         }
     }
 

@@ -140,7 +140,7 @@ public class InGamePage : AbstractMenuPage
 		{
 			EventManager.Instance.onUnderpass += ActivateReversePass;
 			EventManager.Instance.onThreePointLimitCantJump += CantJump;
-			EventManager.Instance.onThreeTimeLimit += CanJump;
+			EventManager.Instance.onThreePointLimit += CanJump;
 		}
 		if (GameManager.Instance.currentLevel.currentGameplay == PlayerType.WallToWall)
 		{
@@ -165,7 +165,7 @@ public class InGamePage : AbstractMenuPage
 		noMoreTaps.SetActive(value: true);
 	}
 
-	// Joined to onThreeTimeLimit, whose bool says the ball is inside the zone: leaving it hides
+	// Joined to onThreePointLimit, whose bool says the ball is inside the zone: leaving it hides
 	// the sign.
 	private void CanJump(bool _isInside)
 	{
@@ -200,7 +200,7 @@ public class InGamePage : AbstractMenuPage
 		{
 			EventManager.Instance.onUnderpass -= ActivateReversePass;
 			EventManager.Instance.onThreePointLimitCantJump -= CantJump;
-			EventManager.Instance.onThreeTimeLimit -= CanJump;
+			EventManager.Instance.onThreePointLimit -= CanJump;
 		}
 		Debug.Log(GameManager.Instance.currentLevel.currentGameplay);
 		if (GameManager.Instance.currentLevel.currentGameplay == PlayerType.WallToWall)
