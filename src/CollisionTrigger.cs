@@ -169,7 +169,7 @@ public class CollisionTrigger : MonoBehaviour
                     GameManager.Instance.deathLayer = _other.collider.gameObject.GetComponentInParent<LayerPrefab>();
                 }
                 
-                EventManager.Instance.SendPlayerDeathEventA( GameManager.Instance != null && GameManager.Instance.deathLayer != null ? GameManager.Instance.deathLayer.name : null );
+                EventManager.Instance.SendPlayerDeathWithLayerEvent( GameManager.Instance != null && GameManager.Instance.deathLayer != null ? GameManager.Instance.deathLayer.name : null );
             }
             
         }

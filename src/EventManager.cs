@@ -17,9 +17,9 @@ public class EventManager {
     public delegate void OnPlayerDeath();
 
     /// <summary>
-    /// Event delegate which is for sending player death event.
+    /// Event delegate which is for sending player death event with the layer it happened on.
     /// </summary>
-    public delegate void OnPlayerDeathA(string _layerName);
+    public delegate void OnPlayerDeathWithLayer(string _layerName);
 
     /// <summary>
     /// Event delegate which is for sending finish level event.
@@ -143,7 +143,7 @@ public class EventManager {
     /// <summary>
     /// Event method which will be set to playerSpawner class, PlayerManager class.
     /// </summary>
-    public OnPlayerDeathA onPlayerDeathA;
+    public OnPlayerDeathWithLayer onPlayerDeathWithLayer;
     /// <summary>
     /// Event method which will be set to PlayerSpawner class.
     /// </summary>
@@ -355,12 +355,12 @@ public class EventManager {
     }
 
     /// <summary>
-    /// Method which will trigger player death event.
+    /// Method which will trigger player death event with the layer it happened on.
     /// </summary>
-    public void SendPlayerDeathEventA(string _layerName = "") {
+    public void SendPlayerDeathWithLayerEvent(string _layerName = "") {
         // An empty layer name is the default when the caller gives none.
-        if (onPlayerDeathA != null) {
-            onPlayerDeathA(_layerName);
+        if (onPlayerDeathWithLayer != null) {
+            onPlayerDeathWithLayer(_layerName);
         }
     }
 

@@ -109,7 +109,7 @@ public class GameManager : MonoBehaviour {
         EventManager.Instance.onPlayerDeath += OnPlayerDead;
         EventManager.Instance.onStartGame += OnStartGame;
         EventManager.Instance.onFinishLevel += OnLevelFinish;
-        EventManager.Instance.onPlayerDeathA += CheckPlayerDead;
+        EventManager.Instance.onPlayerDeathWithLayer += CheckPlayerDead;
         Input.multiTouchEnabled = false;
     }
 
@@ -309,25 +309,25 @@ public class GameManager : MonoBehaviour {
         // over appears.
         Invoke("AfterPlayerDeath", 1);
 	}
-	void CheckPlayerDead ( string _layerIndex) {
+	void CheckPlayerDead ( string _layerName) {
 		if (currentLevel != null) {
 			if (currentLevel.isendless == true) {
 				// Endless Analytics
 				Analytics.CustomEvent("norsatra.EndlessPlayerDeath", new Dictionary<string, object>() {
 					{"GameMode", currentLevel.currentGameplay.ToString("g")},
-					{"LayerIndex", _layerIndex}, {"CurrentScore", ActualScore}, {"BestScore", BestScore},
+					{"LayerIndex", _layerName}, {"CurrentScore", ActualScore}, {"BestScore", BestScore},
 					{"CurrentCharacter", playerManager.playerSkins[playerManager.currentSkin].name},
 					{"CurrentSkin", currentLevel.visual.ToString()}
 				});
 				Answers.LogCustom("EndlessPlayerDeath", new Dictionary<string, object>() {
 					{"GameMode", currentLevel.currentGameplay.ToString("g")},
-					{"LayerIndex", _layerIndex}, {"CurrentScore", ActualScore}, {"BestScore", BestScore},
+					{"LayerIndex", _layerName}, {"CurrentScore", ActualScore}, {"BestScore", BestScore},
 					{"CurrentCharacter", playerManager.playerSkins[playerManager.currentSkin].name},
 					{"CurrentSkin", currentLevel.visual.ToString()}
 				});
 				FB.LogAppEvent("EndlessPlayerDeath", null, new Dictionary<string, object>() {
 					{"GameMode", currentLevel.currentGameplay.ToString("g")},
-					{"LayerIndex", _layerIndex},
+					{"LayerIndex", _layerName},
 					{"CurrentScore", ActualScore}, {"BestScore", BestScore},
 					{"CurrentCharacter", playerManager.playerSkins[playerManager.currentSkin].name},
 					{"CurrentSkin", currentLevel.visual.ToString()}
