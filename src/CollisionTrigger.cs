@@ -32,7 +32,7 @@ public class CollisionTrigger : MonoBehaviour
 
     float timeLastHitWall;
     int currentTimerBound;
-    float currenTime;
+    float timeInZone;
     #endregion
 
     /// <summary>
@@ -93,12 +93,12 @@ public class CollisionTrigger : MonoBehaviour
         else if(SceneManager.GetActiveScene().buildIndex == 0 && _other.tag == "ThreePointLimit" && GameManager.Instance.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
         {
             EventManager.Instance.SendOnThreePointLimit(true);
-            currenTime = 0;
+            timeInZone = 0;
         }
         else if(SceneManager.GetActiveScene().buildIndex != 0 && _other.tag == "ThreePointLimit" && LevelLoaderManager.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
         {
             EventManager.Instance.SendOnThreePointLimit(true);
-            currenTime = 0;
+            timeInZone = 0;
         }
     }
 
@@ -222,7 +222,7 @@ public class CollisionTrigger : MonoBehaviour
         {
             // Adds the physics step per stay callback; this total is compared against
             // GameManager.deathTime.
-            currenTime += Time.fixedDeltaTime;
+            timeInZone += Time.fixedDeltaTime;
             if (!PlayerManager.isPlayerDead)
             {
                 CheckForDeath();
@@ -238,12 +238,12 @@ public class CollisionTrigger : MonoBehaviour
         else if (SceneManager.GetActiveScene().buildIndex == 0 && _other.tag == "ThreePointLimit" && GameManager.Instance.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
         {
             EventManager.Instance.SendOnThreePointLimit(false);
-            currenTime = 0;
+            timeInZone = 0;
         }
         else if (SceneManager.GetActiveScene().buildIndex != 0 && _other.tag == "ThreePointLimit" && LevelLoaderManager.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
         {
             EventManager.Instance.SendOnThreePointLimit(false);
-            currenTime = 0;
+            timeInZone = 0;
         }
     }
     private void OnApplicationPause(bool _status)
@@ -271,7 +271,7 @@ public class CollisionTrigger : MonoBehaviour
 
     private void CheckForDeath()
     {
-        if (currenTime >= GameManager.Instance.deathTime)
+        if (timeInZone >= GameManager.Instance.deathTime)
         {
             EventManager.Instance.SendPlayerDeathEvent();
         }
