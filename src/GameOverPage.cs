@@ -292,7 +292,7 @@ public class GameOverPage : AbstractMenuPage
 		// Skipped when two labels already fill the screen, or when the player has at most half the
 		// character price (integer-truncated). For example, with a price of 1001 the limit is 500,
 		// so 500 coins shows nothing and 501 shows the label.
-		if (currentLabelNumber >= 2 || GameManager.Instance.TotalCoins <= (int)((float)GameManager.Instance.CoinsToBuyCharacter / 2f))
+		if (currentLabelNumber >= 2 || GameManager.Instance.TotalCoins <= GameManager.Instance.CoinsToBuyCharacter / 2)
 		{
 			return;
 		}

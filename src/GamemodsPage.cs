@@ -33,7 +33,7 @@ public class GamemodsPage : AbstractMenuPage {
 
 		// Integer truncation rounds down, so 1 of 40 levels gives 2 rather than 2.5. With no
 		// levels the float division gives NaN or infinity, and the int result is then undefined.
-		int perc = (int)(((float)totalComplete / (float)totalLevels) * 100);
+		int perc = (int)(((float)totalComplete / totalLevels) * 100);
 
         // Once completion reaches the threshold, the modes label is hidden for good; this never
         // turns it back on.

@@ -162,7 +162,7 @@ public class InGamePage : AbstractMenuPage
 
 	private void CantJump()
 	{
-		noMoreTaps.SetActive(value: true);
+		noMoreTaps.SetActive(true);
 	}
 
 	// Joined to onThreePointLimit, whose bool says the ball is inside the zone: leaving it hides
@@ -171,7 +171,7 @@ public class InGamePage : AbstractMenuPage
 	{
 		if (!_isInside)
 		{
-			noMoreTaps.SetActive(value: false);
+			noMoreTaps.SetActive(false);
 		}
 	}
 

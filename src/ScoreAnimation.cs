@@ -30,7 +30,7 @@ public class ScoreAnimation : MonoBehaviour
     private IEnumerator StartIncreaseAnimation(int _from, int _to)
     {
         float currentTime = minDelay;
-        float difference = ((float)_to) - ((float)_from);
+        float difference = _to - _from;
         for(int i = _from; i <= _to; i++){
             currentTime = timeDelay - ((_to - i)/difference)*(timeDist+minDelay);
 			scoreText.text = i.ToString();
