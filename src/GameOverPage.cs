@@ -247,12 +247,12 @@ public class GameOverPage : AbstractMenuPage
 	public void OnHomeButton()
 	{
 		GameManager.Instance.audioManager.PlayButtonSound();
-		string eventName = "about5.HomeButtonPressed";
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("GameMode", GameManager.Instance.currentLevel.currentGameplay.ToString("g"));
-		dictionary.Add("Level", GameManager.Instance.currentLevel.levelIndex);
-		dictionary.Add("IsEndless", GameManager.Instance.currentLevel.isendless);
-		Analytics.CustomEvent(eventName, dictionary);
+		Analytics.CustomEvent("about5.HomeButtonPressed", new Dictionary<string, object>
+		{
+			{ "GameMode", GameManager.Instance.currentLevel.currentGameplay.ToString("g") },
+			{ "Level", GameManager.Instance.currentLevel.levelIndex },
+			{ "IsEndless", GameManager.Instance.currentLevel.isendless }
+		});
 		UIManager.Instance.ChangePage(Page.Home);
 	}
 
@@ -345,10 +345,10 @@ public class GameOverPage : AbstractMenuPage
 		// Started by name, so the method name must stay DisplayArrowButton-free: renaming
 		// DisplayShareButton breaks this string lookup.
 		StartCoroutine("DisableShareButton");
-		string eventName = "about5.ShareScore";
-		Dictionary<string, object> dictionary = new Dictionary<string, object>();
-		dictionary.Add("CurrentScore", GameManager.Instance.ActualScore.ToString("g"));
-		Analytics.CustomEvent(eventName, dictionary);
+		Analytics.CustomEvent("about5.ShareScore", new Dictionary<string, object>
+		{
+			{ "CurrentScore", GameManager.Instance.ActualScore.ToString("g") }
+		});
 	}
 
 	public void OnCharacterPage()

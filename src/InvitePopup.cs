@@ -20,8 +20,7 @@ public class InvitePopup : MenuPopup {
 
     public void OnSMSBUtton() {
         GameManager.Instance.audioManager.PlayButtonSound();
-        string sms = "sms:?&body=" + inviteLink;
-        Application.OpenURL(sms);
+        Application.OpenURL("sms:?&body=" + inviteLink);
     }
 
     public void OnWhatsAppButton() {
