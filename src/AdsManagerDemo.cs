@@ -739,10 +739,10 @@ public class AdsManagerDemo : MonoBehaviour {
 		}
 	}
 
-	private void HandleonSaveMomentFinishedEvent(bool flag)
+	private void HandleonSaveMomentFinishedEvent(bool _saved)
 	{
 		
-		if (flag)
+		if (_saved)
 		{
 			UnityEngine.Debug.Log("Kiip saved");
             // The reward popup is shown only on pages 6 and 7.

@@ -298,13 +298,13 @@ public class GameOverPage : AbstractMenuPage
 		}
 		// Coins still missing; zero or less means the character is affordable, so the label is
 		// hidden instead.
-		int num = GameManager.Instance.CoinsToBuyCharacter - GameManager.Instance.TotalCoins;
-		if (num > 0)
+		int missingCoins = GameManager.Instance.CoinsToBuyCharacter - GameManager.Instance.TotalCoins;
+		if (missingCoins > 0)
 		{
 			// Reset only when the label is actually shown, restarting the run count toward the
 			// next display.
 			untilNext.deathCounter = 0;
-			untilNext.Init(num);
+			untilNext.Init(missingCoins);
 			untilNext.gameObject.SetActive(true);
 			Debug.Log("animation " + _animation);
 			if (_animation)

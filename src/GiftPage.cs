@@ -104,16 +104,16 @@ public class GiftPage : AbstractMenuPage
 
 	private void OnGiftOpened()
 	{
-		int num = GameManager.Instance.userData.LastTimeFreeGift;
+		int lastTimeFreeGift = GameManager.Instance.userData.LastTimeFreeGift;
 		// If the stored gift interval is not in the list, for example after the list was changed,
 		// the sequence restarts from the first entry.
-		if (!timesForFreeGift.Contains(num))
+		if (!timesForFreeGift.Contains(lastTimeFreeGift))
 		{
 			currentIndex = 0;
 		}
 		else
 		{
-			currentIndex = timesForFreeGift.IndexOf(num);
+			currentIndex = timesForFreeGift.IndexOf(lastTimeFreeGift);
 		}
 		firstPage.SetActive(false);
 		secondPage.SetActive(true);
