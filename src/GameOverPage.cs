@@ -342,8 +342,7 @@ public class GameOverPage : AbstractMenuPage
 		GameManager.Instance.audioManager.PlayButtonSound();
 		string message = "Can you beat this high score? #" + GameManager.Instance.ActualScore + " #DunkALot";
 		nativeShare.ShareScreenshotWithText(message);
-		// Started by name, so the method name must stay DisplayArrowButton-free: renaming
-		// DisplayShareButton breaks this string lookup.
+		// Started by name, so renaming DisableShareButton breaks this string lookup.
 		StartCoroutine("DisableShareButton");
 		Analytics.CustomEvent("about5.ShareScore", new Dictionary<string, object>
 		{
